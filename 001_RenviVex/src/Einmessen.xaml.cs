@@ -46,7 +46,7 @@ namespace RenviVex
 
         private Position m_clPos;
 
-        private aldenor.Language.eAldenorLanguage m_eLanguage = eAldenorLanguage.DE;
+        private aldenor.Language.eAldenorLanguage m_eLanguage = eAldenorLanguage.Deutsch;
         private double m_dAdapter = 0.0;
 
         private UC_Selection m_ucSelection = null;

@@ -13,7 +13,7 @@ namespace RenviVex
     {
         internal Normal m_clParentPage = null;
         private string m_csSelectedItem = string.Empty;
-        private gtc.Language.eGtcLanguage m_eLanguage = gtc.Language.eGtcLanguage.eGtc_English;
+        private aldenor.Language.eAldenorLanguage m_eLanguage = aldenor.Language.eAldenorLanguage.English;
         private eSource m_eSource;
         internal CL_Base m_clBase = CL_Base.Instance;
         private UC_Base m_ucBase = null;
@@ -21,7 +21,7 @@ namespace RenviVex
 
         public event EventHandler<Aktion_UC_Normal_Auswahl> DoAktion;
 
-        public UC_Normal_Auswahl(Normal _clParentPage, gtc.Language.eGtcLanguage _eLanguage)
+        public UC_Normal_Auswahl(Normal _clParentPage, aldenor.Language.eAldenorLanguage _eLanguage)
         {
             this.InitializeComponent();
             this.m_clParentPage = _clParentPage;
@@ -29,7 +29,7 @@ namespace RenviVex
             this.Navigate(eSource.AuswahlBasis);
         }
 
-        public void ChangeLanguage(gtc.Language.eGtcLanguage _eLanguage)
+        public void ChangeLanguage(aldenor.Language.eAldenorLanguage _eLanguage)
         {
             this.m_eLanguage = _eLanguage;
             this.Translate();

@@ -24,7 +24,7 @@ namespace RenviVex
         private obmeno.Receiver.UserControls.Konfig m_ucKonfig = null;
 
         // -- Sprache --
-        aldenor.Language.eAldenorLanguage m_eLanguage = aldenor.Language.eAldenorLanguage.DEUTSCH;
+        aldenor.Language.eAldenorLanguage m_eLanguage = aldenor.Language.eAldenorLanguage.Deutsch;
 
         public UC_Normal_Setzen(Normal _clParentPage, aldenor.Language.eAldenorLanguage _eLanguage)
         {
@@ -51,7 +51,7 @@ namespace RenviVex
 
             if (m_clParentPage.m_clParentPage.m_bExeption)
             {
-                MainWindow.Meldung_anzeigen(App.Translate("Meldung_VorgangFailed"), OBMENOMessageBoxen.MsgTitle.Warnung);
+                MainWindow.Meldung_anzeigen(App.Translate("Meldung_VorgangFailed"), OBMENOMessageBoxen.MsgTitle.Warning);
                 MainWindow.StopSplash();
                 m_clParentPage.m_clParentPage.Vorgang_Ausblenden();
             }

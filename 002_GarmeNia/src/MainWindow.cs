@@ -5,7 +5,7 @@
  * adds nothing; it is reset whenever a filter or scan toggle restarts the list. Clicking a row
  * stores its device in ausgewaehltesGeraet and requests pairing if needed. OK closes with
  * DialogResult true, while the back button or image clears the selection before closing. Toggle
- * state is read and written through obmenoButtonExtension.GetIsSelect and SetIsSelect.
+ * state is read and written through obmenoButtonExtension.GetIsSelected and SetIsSelected.
  */
 using System;
 using System.Windows;
@@ -164,12 +164,12 @@ namespace GarmeNia
         /// </summary>
         private void Grid_Loaded(object sender, RoutedEventArgs e)
         {
-            obmenoButtonExtension.SetIsSelect(BTN_OBMENO, true);
-            obmenoButtonExtension.SetIsSelect(BTN_NeuAlle, true);
-            obmenoButtonExtension.SetIsSelect(BTN_Scan, true);
+            obmenoButtonExtension.SetIsSelected(BTN_OBMENO, true);
+            obmenoButtonExtension.SetIsSelected(BTN_NeuAlle, true);
+            obmenoButtonExtension.SetIsSelected(BTN_Scan, true);
             if (m_nurVerbinden)
             {
-                obmenoButtonExtension.SetIsSelect(BTN_NeuAlle, false);
+                obmenoButtonExtension.SetIsSelected(BTN_NeuAlle, false);
             }
 
             if (m_nurVerbinden)
@@ -204,7 +204,7 @@ namespace GarmeNia
                 {
                     UC_Eintrag uC_Eintrag = new UC_Eintrag(e.Devices[i], e.Devices[i].DeviceName == m_letztesGeraet, ref loc_OBMENO, ref loc_PAD);
                     uC_Eintrag.UC_Pair_Click += UC_Pair_Click;
-                    if (!(m_nurPAD && !loc_PAD) && !(obmenoButtonExtension.GetIsSelect(BTN_OBMENO) && !loc_OBMENO) && !(obmenoButtonExtension.GetIsSelect(BTN_NeuAlle) && e.Devices[i].Remembered))
+                    if (!(m_nurPAD && !loc_PAD) && !(obmenoButtonExtension.GetIsSelected(BTN_OBMENO) && !loc_OBMENO) && !(obmenoButtonExtension.GetIsSelected(BTN_NeuAlle) && e.Devices[i].Authenticated))
                     {
                         stackPanel1.Children.Add(uC_Eintrag);
                         SchonDabei.Add(e.Devices[i].DeviceName, true);
@@ -227,7 +227,7 @@ namespace GarmeNia
         {
             localComponent.DiscoverDevicesProgress -= component_DiscoverDevicesProgress;
             localComponent.DiscoverDevicesComplete -= component_DiscoverDevicesComplete;
-            obmenoButtonExtension.SetIsSelect(BTN_Scan, false);
+            obmenoButtonExtension.SetIsSelected(BTN_Scan, false);
             IMG_Scan.Visibility = Visibility.Hidden;
             // The placeholder row is added only when no device passed the filters.
             if (stackPanel1.Children.Count == 0)
@@ -290,10 +290,9 @@ namespace GarmeNia
         private void Bluetooth_Scan()
         {
             stackPanel1.Children.Clear();
-            BluetoothRadio primaryRadio = BluetoothRadio.PrimaryRadio;
+            BluetoothRadio primaryRadio = BluetoothRadio.Default;
             _ = primaryRadio.Mode;
-            BluetoothEndPoint ep = new BluetoothEndPoint(primaryRadio.LocalAddress, BluetoothService.SerialPort);
-            BluetoothClient cli = new BluetoothClient(ep);
+            BluetoothClient cli = new BluetoothClient();
             localComponent = new BluetoothComponent(cli);
             localComponent.DiscoverDevicesAsync(255, authenticated: true, remembered: true, unknown: true, discoverableOnly: false, null);
             localComponent.DiscoverDevicesProgress += component_DiscoverDevicesProgress;
@@ -312,10 +311,10 @@ namespace GarmeNia
             // Clearing the listed names lets every device be judged again under the changed
             // filter.
             SchonDabei = new Dictionary<string, bool>();
-            obmenoButtonExtension.SetIsSelect(button, !obmenoButtonExtension.GetIsSelect(button));
-            BTN_OBMENO.Content = obmenoButtonExtension.GetIsSelect(BTN_OBMENO) ? "OBMENO" : "Alle";
-            BTN_NeuAlle.Content = obmenoButtonExtension.GetIsSelect(BTN_NeuAlle) ? "Neu" : "Alle";
-            if (obmenoButtonExtension.GetIsSelect(BTN_Scan))
+            obmenoButtonExtension.SetIsSelected(button, !obmenoButtonExtension.GetIsSelected(button));
+            BTN_OBMENO.Content = obmenoButtonExtension.GetIsSelected(BTN_OBMENO) ? "OBMENO" : "Alle";
+            BTN_NeuAlle.Content = obmenoButtonExtension.GetIsSelected(BTN_NeuAlle) ? "Neu" : "Alle";
+            if (obmenoButtonExtension.GetIsSelected(BTN_Scan))
             {
                 component_DiscoverDevicesComplete(new object(), new DiscoverDevicesEventArgs(new BluetoothDeviceInfo[1], new object()));
             }
@@ -330,10 +329,10 @@ namespace GarmeNia
         /// </summary>
         private void BTN_Scan_Click(object sender, RoutedEventArgs e)
         {
-            obmenoButtonExtension.SetIsSelect(BTN_Scan, !obmenoButtonExtension.GetIsSelect(BTN_Scan));
+            obmenoButtonExtension.SetIsSelected(BTN_Scan, !obmenoButtonExtension.GetIsSelected(BTN_Scan));
             SchonDabei = new Dictionary<string, bool>();
-            IMG_Scan.Visibility = (obmenoButtonExtension.GetIsSelect(BTN_Scan) ? Visibility.Visible : Visibility.Hidden);
-            if (obmenoButtonExtension.GetIsSelect(BTN_Scan))
+            IMG_Scan.Visibility = (obmenoButtonExtension.GetIsSelected(BTN_Scan) ? Visibility.Visible : Visibility.Hidden);
+            if (obmenoButtonExtension.GetIsSelected(BTN_Scan))
             {
                 Bluetooth_Scan();
             }

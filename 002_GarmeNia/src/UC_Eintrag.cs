@@ -64,7 +64,7 @@ namespace GarmeNia
             string text = "pack://application:,,,/OBMENO-Bluetooth;component/Images/";
             // This class test runs before any name rule, so a device of this class is never
             // counted as OBMENO, whatever its name.
-            if (einGeraet.ClassOfDevice.MajorDevice == (ClassOfDeviceMajor)512)
+            if (einGeraet.ClassOfDevice.MajorDevice == (DeviceClass)512)
             {
                 IMG_Geraet.Source = new ImageSourceConverter().ConvertFromString(text + "Telefon.png") as ImageSource;
                 OBMENO = false;
@@ -94,7 +94,7 @@ namespace GarmeNia
                 // are case-sensitive.
                 IMG_Geraet.Source = new ImageSourceConverter().ConvertFromString(text + "Basis.png") as ImageSource;
             }
-            else if (einGeraet.ClassOfDevice.MajorDevice == (ClassOfDeviceMajor)256)
+            else if (einGeraet.ClassOfDevice.MajorDevice == (DeviceClass)256)
             {
                 // This class test runs only after every name rule failed, so a device of this
                 // class whose name matches a rule keeps that rule's icon and stays OBMENO.
@@ -109,7 +109,7 @@ namespace GarmeNia
 
             LBL_Name.Content = einGeraet.DeviceName;
             // Devices the local stack already remembers get Ok.png, others get Plus.png.
-            if (einGeraet.Remembered)
+            if (einGeraet.Authenticated)
             {
                 IMG_Bekannt.Source = new ImageSourceConverter().ConvertFromString(text + "Ok.png") as ImageSource;
             }

@@ -14,7 +14,7 @@ namespace obmeno.Receiver.UserControls
     public partial class ucRoverEBM_Calib : Window
     {
         public static CL_aldenorLanguageSettings m_cl_aldenorLanguageSettings = new CL_aldenorLanguageSettings();
-        public static eAldenorLanguage m_eAldenorLanguage = eAldenorLanguage.ID_DEUTSCH_DE;
+        public static eAldenorLanguage m_eAldenorLanguage = eAldenorLanguage.Deutsch;
         private string m_csProgramm = string.Empty;
         private System.Windows.Threading.DispatcherTimer m_clTimer = new System.Windows.Threading.DispatcherTimer();
         private CL_Receiver m_cl_Receiver;

@@ -23,7 +23,7 @@ namespace aldenor.Language
             AktLanguage = _eLanguage;
         }
 
-        public eAldenorLanguage AktLanguage { get; private set; }
+        public eAldenorLanguage AktLanguage { get; set; }
 
         public string Translate(string _ID, string _Default)
         {

@@ -14,7 +14,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using gtc.Language;
+using aldenor.Language;
 using System.Windows.Threading;
 
 namespace obmeno
@@ -103,13 +103,13 @@ namespace obmeno
             CB_SBAS.DataContext = this;
             MainGrid.Width = m_Size;
             MainGrid.Height = m_Size + m_Legende;
-            Translate(eGtcLanguage.German);
+            Translate(eAldenorLanguage.Deutsch);
         }
 
         /// <summary>
         /// Same as the one-argument constructor, but loads the texts for the given language.
         /// </summary>
-        public Skyplot(double Size, eGtcLanguage eSprache)
+        public Skyplot(double Size, eAldenorLanguage eSprache)
         {
             m_Size = Convert.ToInt32(Size);
             InitializeComponent();
@@ -521,14 +521,14 @@ namespace obmeno
         // Übersetzung von Sprachdatei
         #region Sprachversion
 
-        public static gtc.Language.CL_gtcLanguageSettings m_cl_gtcLanguageSettings = new gtc.Language.CL_gtcLanguageSettings();
+        public static aldenor.Language.CL_aldenorLanguageSettings m_cl_gtcLanguageSettings = new aldenor.Language.CL_aldenorLanguageSettings();
 
         /// <summary>
         /// Loads the Skyplot language section from the embedded resource, then sets the compass
         /// letters and the legend captions. The result replaces the static settings object that all
         /// Skyplot instances share. Each lookup passes a key and "Fehler" as the second argument.
         /// </summary>
-        private void Translate(eGtcLanguage eSprache)
+        private void Translate(eAldenorLanguage eSprache)
         {
             m_cl_gtcLanguageSettings = obmeno.Util.Translation.Instance.Init("Skyplot", DalbeTor.Properties.Resources.gtcOBMENO_Resources_Skyplot, eSprache);
 

@@ -9,9 +9,8 @@ using System.Globalization;
 
 //Gtc
 #region UsingGtc
-using gtc.Language;
+using aldenor.Language;
 using gtc.Tools;
-using gtc.Tool_Classes;
 #endregion
 
 using obmeno.Global;
@@ -30,7 +29,7 @@ namespace obmeno.Machine.UserControls
         #region privateVariables
 
         private Global.Classes.CL_Base m_clBasis = Global.Classes.CL_Base.Instance;
-        private CL_gtcLanguageSettings m_clgtcLanguage = null;
+        private CL_aldenorLanguageSettings m_clgtcLanguage = null;
         private Translation m_clTranslation = Translation.Instance;
         private bool m_bUpdate = false;
         internal CultureInfo clutInfo = CultureInfo.InvariantCulture;
@@ -41,8 +40,8 @@ namespace obmeno.Machine.UserControls
         /// <summary>
         /// Konstruktor UC_Base
         /// </summary>
-        /// <param name="_eLanguage">gtc.eGtcLanguage</param>
-        public UC_Base(eGtcLanguage _eLanguage)
+        /// <param name="_eLanguage">gtc.eAldenorLanguage</param>
+        public UC_Base(eAldenorLanguage _eLanguage)
         {
             InitializeComponent();
 
@@ -58,8 +57,8 @@ namespace obmeno.Machine.UserControls
         /// <summary>
         /// Sprache setzen
         /// </summary>
-        /// <param name="_eLanguage">eGtcLanguage</param>
-        public void ChangeLanguage(eGtcLanguage _eLanguage)
+        /// <param name="_eLanguage">eAldenorLanguage</param>
+        public void ChangeLanguage(eAldenorLanguage _eLanguage)
         {
             m_clgtcLanguage.AktLanguage = _eLanguage;
             Translate();
@@ -183,7 +182,7 @@ namespace obmeno.Machine.UserControls
 
             if (m_clBasis.Exist(_Text))
             {
-                using (OBMENOMessageBoxen.ObmenoMessageBox msgErr = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.obmenoOBMENO_Err, OBMENOMessageBoxen.ButLayout.obmenoButtonOK,
+                using (OBMENOMessageBoxen.ObmenoMessageBox msgErr = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Error, OBMENOMessageBoxen.ButLayout.Ok,
                     String.Format(CL_gtcString.DefLinesCrLf(m_clgtcLanguage.Translate("WARN_ExistiertSchon", "{0} bereits vorhanden. Bitte anderen Name eingeben")), m_clgtcLanguage.Translate("Glossar_Rover", "Rover")),
                     new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), m_clgtcLanguage.AktLanguage.ToString()))
                 {

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 
-using gtc.Language;
+using aldenor.Language;
 using obmeno.Global.Classes;
 using obmeno.Util;
 using OBMENO_COM;
@@ -22,13 +22,13 @@ namespace obmeno.Machine.UserControls
         public event EventHandler<Aktion_UC_Rover> DoAktion;
 
         CL_Rover m_clRover = CL_Rover.Instance;
-        CL_gtcLanguageSettings m_clgtcLanguage = null;
+        CL_aldenorLanguageSettings m_clgtcLanguage = null;
         Translation m_clTranslation = Translation.Instance;
         internal CultureInfo clutInfo = System.Globalization.CultureInfo.InvariantCulture;
         internal NumberStyles NumForm = NumberStyles.Any;
         bool m_bUpdate = false;
 
-        public UC_Rover(eGtcLanguage _eLanguage)
+        public UC_Rover(eAldenorLanguage _eLanguage)
         {
             InitializeComponent();
             m_clgtcLanguage = Translation.Instance.Init("Machine", obmeno.Machine.Properties.Resources.gtcOBMENO_Resources_Machine, _eLanguage);
@@ -37,7 +37,7 @@ namespace obmeno.Machine.UserControls
             Get_ComPorts();
         }
 
-        public void ChangeLanguage(eGtcLanguage _eLanguage)
+        public void ChangeLanguage(eAldenorLanguage _eLanguage)
         {
             m_clgtcLanguage.AktLanguage = _eLanguage;
             Translate();

@@ -11,7 +11,7 @@ using System.Windows.Media;
 
 using obmeno.Global.Classes;
 
-using gtc.Language;
+using aldenor.Language;
 using obmeno.Util;
 using OBMENO_Explorer_WPF;
 
@@ -32,7 +32,7 @@ namespace obmeno.Machine.UserControls
         List<eMaschineTyp> m_eMaschineType      = new List<eMaschineTyp>();
         string m_csSelectedItem                 = string.Empty;
 
-        CL_gtcLanguageSettings m_clgtcLanguage  = null;
+        CL_aldenorLanguageSettings m_clgtcLanguage  = null;
         Translation m_clTranslation             = Translation.Instance;
 
         string m_csRoverPath                    = "C:\\obmeno-pilot-data\\current\\Maschine\\Rover";
@@ -62,7 +62,7 @@ namespace obmeno.Machine.UserControls
 
         #region constructor
 
-        public UC_Selection(List<eMaschineTyp> _csPath, string _csSelectedItem, eGtcLanguage _eLanguage)
+        public UC_Selection(List<eMaschineTyp> _csPath, string _csSelectedItem, eAldenorLanguage _eLanguage)
         {
             InitializeComponent();
 
@@ -76,7 +76,7 @@ namespace obmeno.Machine.UserControls
 
         #region public properties & methodes
 
-        public void ChangeLanguage(eGtcLanguage _eLanguage)
+        public void ChangeLanguage(eAldenorLanguage _eLanguage)
         {
             m_clgtcLanguage.AktLanguage = _eLanguage;
             Translate();
