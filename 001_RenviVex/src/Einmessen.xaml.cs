@@ -8,13 +8,12 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using obmeno.Machine.UserControls;
 using aldenor.Language;
-using obmeno.Message;
+using obmeno.Receiver.UserControls;
 using obmeno.Receiver.GNSS.RegEx.Parser;
 using obmeno.Receiver.Konfig;
 using obmeno.Machine;
 using obmeno.Global.Classes;
 using obmeno.Global.UserControls;
-using aldenor.WPF.GTControls;
 using System.Drawing;
 using obmeno.Global;
 
@@ -112,14 +111,14 @@ namespace RenviVex
         {
             switch (e.DoAktion)
             {
-                case Aktion_UC_Rover.eAktion.TestConnection:
+                case Aktion_UC_Rover.eAktion.SetKDD:
                     switch (m_clRover.Connection.ConnectionData.connMode)
                     {
-                        case Cl_Connection.ConnectionMode.TCP:
-                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.TCP, m_clRover.Connection.ConnectionData.comPort.ToString());
+                        case Cl_Connection.ConnectionMode.ConnTcp:
+                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.TCP, m_clRover.Connection.ConnectionData.ipAddress.ToString());
                             break;
-                        case Cl_Connection.ConnectionMode.UDP:
-                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.UDP, m_clRover.Connection.ConnectionData.ipAddress.ToString());
+                        case Cl_Connection.ConnectionMode.ConnSerial:
+                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.UDP, m_clRover.Connection.ConnectionData.comPort.ToString());
                             break;
                         default:
                             OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code);
@@ -137,11 +136,11 @@ namespace RenviVex
                 case eSource.AuswahlRover:
                     switch (e.DoAktion)
                     {
-                        case Aktion_UC_Selection.eAktion.Load:
+                        case Aktion_UC_Selection.eAktion.Detail:
                             m_clRover.Load(m_ucSelection.Get_SelectedItem);
                             Navigate(eSource.Rover);
                             break;
-                        case Aktion_UC_Selection.eAktion.Neu:
+                        case Aktion_UC_Selection.eAktion.New:
                             m_clRover = m_clRover.NewRover();
                             Navigate(eSource.Rover);
                             break;
@@ -151,11 +150,11 @@ namespace RenviVex
                 case eSource.AuswahlBasis:
                     switch (e.DoAktion)
                     {
-                        case Aktion_UC_Selection.eAktion.Load:
+                        case Aktion_UC_Selection.eAktion.Detail:
                             m_clBase.Load(m_ucSelection.Get_SelectedItem);
                             Navigate(eSource.Basis);
                             break;
-                        case Aktion_UC_Selection.eAktion.Neu:
+                        case Aktion_UC_Selection.eAktion.New:
                             m_clBase = m_clBase.NewBase();
                             Navigate(eSource.Basis);
                             break;
@@ -335,9 +334,9 @@ namespace RenviVex
                     Set_BTN_Weiter(App.Translate("ID_Weiter"), true);
                     btn_Cancel.IsEnabled = false;
                     m_clParentPage.Verbindung_Close();
-                    if (m_ucSelection == null) m_ucSelection = new UC_Selection(new List<UC_Selection.eMaschineTyp>() { UC_Selection.eMaschineTyp.Server }, m_csSelectedItem, m_eLanguage);
+                    if (m_ucSelection == null) m_ucSelection = new UC_Selection(new List<UC_Selection.eMaschineTyp>() { UC_Selection.eMaschineTyp.Basis }, m_csSelectedItem, m_eLanguage);
                     m_ucSelection.DoAktion += new System.EventHandler<Aktion_UC_Selection>(M_ucAuswahl_DoAktion);
-                    m_ucSelection.Update_List(new List<UC_Selection.eMaschineTyp>() { UC_Selection.eMaschineTyp.Server }, m_csSelectedItem);
+                    m_ucSelection.Update_List(new List<UC_Selection.eMaschineTyp>() { UC_Selection.eMaschineTyp.Basis }, m_csSelectedItem);
                     Frame_Anzeige.Navigate(m_ucSelection);
                     break;
                 case eSource.Basis:
@@ -448,12 +447,12 @@ namespace RenviVex
                 switch (m_eSource)
                 {
                     case eSource.UbersichtRover:
-                        if (m_clParentPage.m_clGGA.PositionType == e_POSITION_TYPE.Fix)
+                        if (m_clParentPage.m_clGGA.PositionType == e_POSITION_TYPE.RTK_FIX)
                             Set_BTN_Weiter(App.Translate("ID_MessenStarten"), true);
                         else Set_BTN_Weiter(App.Translate("ID_MessenStarten"), false);
                         break;
                     case eSource.Messung:
-                        if (m_clParentPage.m_clGGA.PositionType == e_POSITION_TYPE.Fix)
+                        if (m_clParentPage.m_clGGA.PositionType == e_POSITION_TYPE.RTK_FIX)
                         {
                             m_ucMeasurement.Resume();
 
@@ -488,8 +487,8 @@ namespace RenviVex
         {
             return new Position()
             {
-                Latitude = _Pos.L,
-                Longitude = _Pos.B,
+                Latitude = _Pos.B,
+                Longitude = _Pos.L,
                 Altitude = _Pos.H,
                 Std_Lage = _Pos.Std_Lage,
                 Std_Hoehe = _Pos.Std_Hoehe,

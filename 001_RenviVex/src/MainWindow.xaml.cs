@@ -58,6 +58,8 @@ namespace RenviVex
         public MainWindow()
         {
             InitializeComponent();
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+            System.Windows.Forms.Application.ThreadException += Application_ThreadException;
 
             ChangeLanguage(App.m_cl_aldenorLanguageSettings.AktLanguage);
 
@@ -252,9 +254,9 @@ namespace RenviVex
                 return true;
 
             Vorgang_Anzeigen(App.Translate("Vorgang_VerbindungOpen"));
-            if (clConnection.OpenConnection((_clData.connMode == Cl_Connection.ConnectionMode.ZWEI) ? true : false,
-                                        (_clData.connMode == Cl_Connection.ConnectionMode.ZWEI) ? _clData.ipAddress : _clData.comPort,
-                                        (_clData.connMode == Cl_Connection.ConnectionMode.ZWEI) ? _clData.ipPort : _clData.baudrate,
+            if (clConnection.OpenConnection((_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp) ? true : false,
+                                        (_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp) ? _clData.ipAddress : _clData.comPort,
+                                        (_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp) ? _clData.ipPort : _clData.baudrate,
                                         5000, 5000))
             {
                 m_clTimer.IsEnabled = true;
@@ -275,7 +277,7 @@ namespace RenviVex
                 clGNSS.OnChangeGSV += new EventHandler<RegEx.GNSS_Events.GSV_Data>(ClGNSS_OnChangeGSV);
 
                 Vorgang_Ausblenden();
-                clReceiverData.ToSet_Data.e_PositionMode = Konfig.ePositionMode.Base;
+                clReceiverData.ToSet_Data.e_PositionMode = Konfig.ePositionMode.Basis;
                 return true;
             }
             Vorgang_Ausblenden();

@@ -6,8 +6,6 @@ using System.Windows.Threading;
 
 using aldenor.Language;
 using obmeno.Global.Classes;
-using obmeno.Global.Functions;
-using obmeno.Global.Konstanten;
 using obmeno.Receiver.Konfig;
 using obmeno.WPF.OBMENO_Button;
 
@@ -117,15 +115,15 @@ namespace RenviVex
 
         private void Check_Verbindung()
         {
-            if ((this.m_clParentPage.clConnection.Verbindung || this.m_clParentPage.clConnection.CheckConnection()) && this.m_clParentPage.clReceiverData.Receivertyp != cReceiver.RECTYPE_UNBEKANNT)
+            if ((this.m_clParentPage.clConnection.Verbindung || this.m_clParentPage.clConnection.CheckConnection()) && this.m_clParentPage.clReceiverData.Receivertyp != obmeno.Receiver.Konfig.eReceiverType.Undefined)
             {
                 Border_Online.Visibility = Visibility.Visible;
-                RenviVex.Visibility = Visibility.Collapsed;
+                Border_Offline.Visibility = Visibility.Collapsed;
             }
             else
             {
                 Border_Online.Visibility = Visibility.Collapsed;
-                RenviVex.Visibility = Visibility.Visible;
+                Border_Offline.Visibility = Visibility.Visible;
             }
 
             this.m_clParentPage.m_DtGGA = this.m_clParentPage.clGNSS.GGA.Dt;

@@ -42,12 +42,12 @@ namespace RenviVex
                 case eSource.AuswahlBasis:
                     switch (e.DoAktion)
                     {
-                        case Aktion_UC_Selection.eAktion.OK:
+                        case Aktion_UC_Selection.eAktion.Detail:
                             this.m_clBase.Load(this.m_ucSelection.Get_SelectedItem);
                             this.Navigate(eSource.Basis);
                             break;
 
-                        case Aktion_UC_Selection.eAktion.Cancel:
+                        case Aktion_UC_Selection.eAktion.New:
                             this.m_clBase = this.m_clBase.NewBase();
                             this.Navigate(eSource.Basis);
                             break;

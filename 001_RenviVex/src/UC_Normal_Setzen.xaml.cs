@@ -78,7 +78,7 @@ namespace RenviVex
         private void btn_PosAktuellSetzen_Click(object sender, RoutedEventArgs e)
         {
             String strPosName = MainWindow.Tastatur_Alpha(string.Empty);
-            if (m_clParentPage.m_clParentPage.Check_Positionen(strPosName))
+            if (strPosName != null && m_clParentPage.m_clParentPage.Check_Positionen(strPosName))
             {
                 m_clParentPage.m_clParentPage.Vorgang_Anzeigen(App.Translate("Vorgang_Setzen"));
                 MainWindow.StartSplash();
@@ -87,7 +87,7 @@ namespace RenviVex
                 clAktPos.Name = strPosName;
                 clAktPos.Latitude = Math.Round(m_clParentPage.m_clParentPage.clGNSS.GGA.Latitude_Decimal, 9);
                 clAktPos.Longitude = Math.Round(m_clParentPage.m_clParentPage.clGNSS.GGA.Longitude_Decimal, 9);
-                clAktPos.Altitude = Math.Round(m_clParentPage.m_clParentPage.clGNSS.GGA.Altitude + m_clParentPage.m_clParentPage.clGNSS.GGA.GeoidalSeparation, 3);
+                clAktPos.Altitude = Math.Round(m_clParentPage.m_clParentPage.clGNSS.GGA.Altitude + m_clParentPage.m_clParentPage.clGNSS.GGA.GeoidalSeparation - m_clParentPage.m_clBase.APC, 3);
                 clAktPos.Std_Lage = double.NaN;
                 clAktPos.Std_Hoehe = double.NaN;
 
@@ -237,7 +237,7 @@ namespace RenviVex
         private void txt_PosManuel_Name_Click(object sender, RoutedEventArgs e)
         {
             String strPosName = MainWindow.Tastatur_Alpha(txt_PosManuel_Name.Content.ToString());
-            if (m_clParentPage.m_clParentPage.Check_Positionen(strPosName))
+            if (strPosName != null && m_clParentPage.m_clParentPage.Check_Positionen(strPosName))
             {
                 txt_PosManuel_Name.Content = strPosName;
             }
