@@ -14,6 +14,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace ReceiverStandIn
@@ -84,8 +85,12 @@ namespace ReceiverStandIn
                 string _Zeile;
                 while ((_Zeile = _r.ReadLine()) != null)
                 {
-                    string _Antwort = Befehl(_Zeile.Trim());
-                    if (_Antwort != null) Schreiben(_Antwort);
+                    // Funkmodem-Befehle (SL...) kommen auch ohne Zeilenende direkt hintereinander
+                    foreach (string _Teil in Regex.Split(_Zeile, @"(?=SL[$@])|(?<=SL[$@].=\d+)"))
+                    {
+                        string _Antwort = Befehl(_Teil.Trim());
+                        if (_Antwort != null) Schreiben(_Antwort);
+                    }
                 }
             }
             catch (IOException) { }
