@@ -18,7 +18,9 @@ namespace RenviVex
             CL_RenviVex_Global.m_clUserConfig = CL_UserConfig.DeserializeXML(CL_RenviVex_Global.m_csUserConfigPath, ref csFehler);
             if (!string.IsNullOrEmpty(csFehler))
                 Logger.writeToLogFile(csFehler);
-            SetLanguage(m_eAldenorLanguage);
+            OBMENO_Sprache.FRM_Sprache clSprache = new OBMENO_Sprache.FRM_Sprache();
+            clSprache.Code = CL_RenviVex_Global.m_clUserConfig.LänderCode;
+            SetLanguage(clSprache.aktuellesLand.Wieland);
         }
 
         internal static void SetLanguage(eAldenorLanguage eLanguage)

@@ -359,8 +359,7 @@ namespace RenviVex
         {
             if ((bool)e.NewValue)
             {
-                if (m_ucKonfig == null)
-                    m_ucKonfig = new obmeno.Receiver.UserControls.Konfig(m_clParentPage.m_clParentPage.clConnection, m_clParentPage.m_clParentPage.clReceiver, m_clParentPage.m_clParentPage.clReceiverData, obmeno.Receiver.Konfig.ePositionMode.Normal, m_eLanguage);
+                m_ucKonfig = new obmeno.Receiver.UserControls.Konfig(m_clParentPage.m_clParentPage.clConnection, m_clParentPage.m_clParentPage.clReceiver, m_clParentPage.m_clParentPage.clReceiverData, obmeno.Receiver.Konfig.ePositionMode.Normal, m_eLanguage);
 
                 if (m_clParentPage.m_clParentPage.clReceiverData.Receivertyp == obmeno.Receiver.Konfig.eReceiverType.Undefined)
                     Thread.Sleep(1500);

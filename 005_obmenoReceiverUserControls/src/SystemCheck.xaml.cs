@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using aldenor.Language;
@@ -25,6 +26,7 @@ namespace obmeno.Receiver.UserControls
         private readonly obmeno.Receiver.GNSS.RegEx.CL_GNSS m_clGNSS = new obmeno.Receiver.GNSS.RegEx.CL_GNSS();
         private readonly obmeno.Skyplot m_ucSkyplot;
         private GGA_Data m_GGA = obmeno.Receiver.GNSS.RegEx.Parser.CL_GNSS.nullGGA;
+        private readonly Dictionary<string, List<GSV_Satellite>> m_Satelliten = new Dictionary<string, List<GSV_Satellite>>();
 
         public SystemCheck(Connection _clConnection, CL_Receiver _clReceiver, CL_Receiver_Data.Receiver_Data _Data, bool _bKorrekturdaten, eAldenorLanguage _eLanguage, ePositionMode _ePositionMode)
         {
@@ -63,9 +65,11 @@ namespace obmeno.Receiver.UserControls
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
+                m_Satelliten[e.Response.Talker] = e.Response.Satellites;
                 m_ucSkyplot.ClearSatellite_List();
-                foreach (GSV_Satellite _Sat in e.Response.Satellites)
-                    m_ucSkyplot.SetToSatellite_List(_Sat.PRN, SatTyp(_Sat.Talker), _Sat.Elevation, _Sat.Azimuth, _Sat.SNR);
+                foreach (List<GSV_Satellite> _Liste in m_Satelliten.Values)
+                    foreach (GSV_Satellite _Sat in _Liste)
+                        m_ucSkyplot.SetToSatellite_List(_Sat.PRN, SatTyp(_Sat.Talker), _Sat.Elevation, _Sat.Azimuth, _Sat.SNR);
                 m_ucSkyplot.GetSkyplot(border_Skyplot.ActualHeight, border_Skyplot.ActualWidth);
             }));
         }

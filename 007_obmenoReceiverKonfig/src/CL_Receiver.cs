@@ -23,6 +23,7 @@ namespace obmeno.Receiver.Konfig
         private readonly List<string> m_Block = new List<string>();
         private volatile eBefehl m_eAktBefehl = eBefehl.None;
         private bool m_bTypAngefragt = false;
+        private string m_strFunkkanal = null;
 
         public event EventHandler<DataStreamEventArgs> OnTransmitting;
         public event EventHandler<Konfig_Receiver_EventArgs.Receiver_Daten> OnReceiverDatenChange;
@@ -49,6 +50,7 @@ namespace obmeno.Receiver.Konfig
                 m_Puffer.Clear();
                 m_Block.Clear();
                 m_bTypAngefragt = false;
+                m_strFunkkanal = null;
             }
         }
 
@@ -183,12 +185,15 @@ namespace obmeno.Receiver.Konfig
             {
                 case eBefehl.Funkkanal:
                     _Geaendert = _Zeile.Contains("MHz") && CL_Receiver_Parser_APS3GX.Parser_Funkmodem_Funkkanal(_Zeile, ref m_Data);
+                    if (_Geaendert) m_strFunkkanal = _Zeile;
                     break;
                 case eBefehl.Protokoll:
                     _Geaendert = Regex.IsMatch(_Zeile.Trim(), "^[0-9]+$") && CL_Receiver_Parser_APS3GX.Parser_Funkmodem_Protokoll(_Zeile.Trim(), ref m_Data);
                     break;
                 case eBefehl.Funkkanalliste:
                     _Geaendert = CL_Receiver_Parser_APS3GX.Parser_Funkmodem_Funkkanalliste(_Zeile, ref m_Data);
+                    // SP80_V2 fragt den Kanal vor der Liste ab: die Antwort wird mit der Liste erneut zugeordnet
+                    if (_Geaendert && m_strFunkkanal != null) CL_Receiver_Parser_APS3GX.Parser_Funkmodem_Funkkanal(m_strFunkkanal, ref m_Data);
                     break;
             }
             if (_Geaendert) Melden();

@@ -2,7 +2,7 @@
  * STAND-IN für den GNSS-Empfänger (Basis/Rover). Kein Empfänger: ein kleines TCP-Programm, damit der
  * eigene Befehls- und Parsercode des Programms gegen etwas läuft.
  *   mono ReceiverStandIn.exe <Port> [Breite Länge Höhe(ellipsoidisch) [GGA-Qualität [Name]]]
- * Sendet jede Sekunde einen GGA-Satz (Position und Qualität wie gegeben), alle 5 s GSV-Sätze,
+ * Sendet jede Sekunde einen GGA-Satz (Position und Qualität wie gegeben), alle 5 s GSV-Sätze (GPS, GLONASS),
  * schreibt jeden empfangenen Befehl auf die Konsole und antwortet in der Form, die
  * CL_Receiver / CL_Receiver_Parser_APS3GX liest. Nach "sspg, Geodetic1, ..." und
  * "spm, ..., Geodetic1" meldet er die gesetzte Position.
@@ -86,7 +86,7 @@ namespace ReceiverStandIn
                 while ((_Zeile = _r.ReadLine()) != null)
                 {
                     // Funkmodem-Befehle (SL...) kommen auch ohne Zeilenende direkt hintereinander
-                    foreach (string _Teil in Regex.Split(_Zeile, @"(?=SL[$@])|(?<=SL[$@].=\d+)"))
+                    foreach (string _Teil in Regex.Split(_Zeile, @"(?=SL[$@&])|(?<=SL[$@].=\d+)"))
                     {
                         string _Antwort = Befehl(_Teil.Trim());
                         if (_Antwort != null) Schreiben(_Antwort);
@@ -130,6 +130,7 @@ namespace ReceiverStandIn
                         m_Geodetic1 = new[] { double.Parse(a[2], Inv), double.Parse(a[3], Inv), double.Parse(a[4], Inv) };
                         return Antwort(_Befehl, "StaticPosGeodetic, " + string.Join(", ", a, 1, a.Length - 1));
                     case "SL$F?":
+                    case "SL&F?":
                         return Kanal(m_Kanal).Substring(Kanal(m_Kanal).IndexOf("TX"));
                     case "SL@S?":
                         return m_Protokoll + "\r\n";
@@ -192,7 +193,10 @@ namespace ReceiverStandIn
                     _s += string.Format(Inv, ",{0:00},{1:00},{2:000},{3:00}", i * 3, 15 + i * 8, i * 45 % 360, 30 + i * 2);
                 _sb.Append(Satz(_s));
             }
-            return _sb.ToString();
+            string _gl = "GLGSV,1,1,03";
+            for (int i = 1; i <= 3; i++)
+                _gl += string.Format(Inv, ",{0:00},{1:00},{2:000},{3:00}", 64 + i, 20 + i * 15, (i * 110 + 30) % 360, 35 + i);
+            return _sb.Append(Satz(_gl)).ToString();
         }
     }
 }

@@ -45,7 +45,9 @@ namespace OBMENO.Tests
         public void Verbinden()
         {
             int _Port = FreierPort();
-            m_Empfaenger = new Empfaenger(_Port, 48.137154, 11.576124, 570.0, 4, "RenviVex");
+            // Name des Empfängers: das Text-Argument des Testfalls, sonst "RenviVex"
+            string _Name = TestContext.CurrentContext.Test.Arguments.OfType<string>().FirstOrDefault() ?? "RenviVex";
+            m_Empfaenger = new Empfaenger(_Port, 48.137154, 11.576124, 570.0, 4, _Name);
             m_Empfaenger.Start();
             m_Connection = new Connection();
             m_Receiver = new CL_Receiver(ePositionMode.Basis, eKorrekturdaten.Funkmodem);
@@ -91,14 +93,16 @@ namespace OBMENO.Tests
             Assert.That(m_Empfaenger.Befehle.Any(b => b.StartsWith("$PEBM,CAL")), Is.True);
         }
 
-        [Test]
-        public void Funkmodem_auslesen_und_einstellen()
+        [TestCase("RenviVex", eReceiverType.RenviVex_V1)]
+        [TestCase("RenviVex 3G", eReceiverType.MiraQLX_3G)]
+        public void Funkmodem_auslesen_und_einstellen(string _Name, eReceiverType _Typ)
         {
-            Assert.That(Warten(() => m_Receiver.Receiver_Data.Receivertyp == eReceiverType.RenviVex_V1), Is.True);
+            Assert.That(Warten(() => m_Receiver.Receiver_Data.Receivertyp == _Typ), Is.True);
             m_Receiver.Funkmodem_Auslesen();
-            Assert.That(Warten(() => m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Kanalliste != null && m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Kanalliste.Count == 8), Is.True, "Kanalliste");
-            m_Receiver.Funkmodem_Einstellen(3, eRadioProtocol.PCC_GMSK);
-            Assert.That(Warten(() => m_Receiver.Receiver_Data.Einstellungen_Funkmodem.AktiverKanal == 3 && m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Protokoll == eRadioProtocol.PCC_GMSK), Is.True,
+            Assert.That(Warten(() => m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Kanalliste != null && m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Kanalliste.Count == 8
+                                     && m_Receiver.Receiver_Data.Einstellungen_Funkmodem.AktiverKanal == 1), Is.True, "Kanalliste und aktiver Kanal");
+            m_Receiver.Funkmodem_Einstellen(6, eRadioProtocol.PCC_GMSK);
+            Assert.That(Warten(() => m_Receiver.Receiver_Data.Einstellungen_Funkmodem.AktiverKanal == 6 && m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Protokoll == eRadioProtocol.PCC_GMSK), Is.True,
                 "Kanal " + m_Receiver.Receiver_Data.Einstellungen_Funkmodem.AktiverKanal + " " + m_Receiver.Receiver_Data.Einstellungen_Funkmodem.Protokoll);
         }
     }
