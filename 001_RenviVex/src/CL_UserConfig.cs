@@ -26,7 +26,8 @@ namespace RenviVex
         public void Save()
         {
             string cs = string.Empty;
-            CL_RenviVex_Global.m_clUserConfig.SerializeXML(CL_RenviVex_Global.m_clUserConfig.DefaultPath, ref cs);
+            if (!CL_RenviVex_Global.m_clUserConfig.SerializeXML(CL_RenviVex_Global.m_clUserConfig.DefaultPath, ref cs))
+                MainWindow.Meldung_anzeigen(cs, OBMENOMessageBoxen.MsgTitle.Warning);
         }
 
         public Boolean SerializeXML(string csFileName, ref string errorMessage)

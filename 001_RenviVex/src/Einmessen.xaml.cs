@@ -421,6 +421,7 @@ namespace RenviVex
                 m_clTimer.Interval = new TimeSpan(0, 0, 0, 0, 250);
                 m_clTimer.IsEnabled = true;
 
+                m_clTimer.Tick -= new EventHandler(m_clTimer_Tick);
                 m_clTimer.Tick += new EventHandler(m_clTimer_Tick);
 
                 m_clTimer.Start();

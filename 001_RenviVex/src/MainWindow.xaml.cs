@@ -430,7 +430,8 @@ namespace RenviVex
                 if (TA.DialogResult == System.Windows.Forms.DialogResult.OK)
                 {
                     double Hilfsdouble = double.NaN;
-                    double.TryParse(_Koordinate.Text, NumForm, cultInfo, out Hilfsdouble);
+                    if (!double.TryParse(_Koordinate.Text, NumForm, cultInfo, out Hilfsdouble))
+                        return IniKoordinaten;
                     return Hilfsdouble;
                 }
                 else
@@ -542,7 +543,7 @@ namespace RenviVex
         private static void LogExceptionDetails(Exception ex)
         {
             string innerExceptionMessage = (ex.InnerException != null && !String.IsNullOrEmpty(ex.InnerException.Message)) ? ex.InnerException.Message : "";
-            Logger.writeToLogFile("Exception caught: " + ex.Message + "\n" + innerExceptionMessage + "\n" + ex.TargetSite.ToString() + Environment.StackTrace);
+            Logger.writeToLogFile("Exception caught: " + ex.Message + "\n" + innerExceptionMessage + "\n" + ex.TargetSite.ToString() + ex.StackTrace);
             StopSplash();
             MessageBox.Show("Exception caught: " + ex.Message + "\n" + innerExceptionMessage + "\n" + ex.TargetSite.ToString());
         }

@@ -70,6 +70,7 @@ namespace RenviVex
             if (btn_Verbinden.GetIsSelected())
             {
                 // Verbindung trennen
+                this.m_clTimer.Stop();
                 m_clParentPage.Verbindung_Close();
 
                 // Verbindung wurde getrennt => Button Display ändern
@@ -162,7 +163,7 @@ namespace RenviVex
         {
             lbl_Basis.Content = App.Translate("ID_Basis");
             lbl_offline.Text = App.Translate("ID_Basis_Verbinden");
-            btn_Verbinden.Content = App.Translate("ID_Verbinden");
+            btn_Verbinden.Content = App.Translate(btn_Verbinden.GetIsSelected() ? "ID_Trennen" : "ID_Verbinden");
 
             lbl_akt_Titel.Text = App.Translate("ID_aktPosition");
             lbl_akt_Name.Text = App.Translate("ID_Name") + ": ";

@@ -431,8 +431,8 @@ namespace RenviVex
                     }
                 }
 
-                m_clParentPage.lbl_akt_Name_Value.Text = string.Format(MainWindow.cultInfo, strPosMatch);
-                lbl_PosErmitteln_Name_Value.Content = string.Format(MainWindow.cultInfo, strPosMatch);
+                m_clParentPage.lbl_akt_Name_Value.Text = string.Format(MainWindow.cultInfo, "{0}", strPosMatch);
+                lbl_PosErmitteln_Name_Value.Content = string.Format(MainWindow.cultInfo, "{0}", strPosMatch);
             }
             else
             {

@@ -1,7 +1,8 @@
 /*
  * Ereignis-Suche nach Bluetooth-Geräten, wie MainWindow sie aufruft. Das Paket
  * InTheHand.Net.Bluetooth 4 hat nur noch die blockierende Suche BluetoothClient.DiscoverDevices;
- * diese Klasse führt sie im Hintergrund aus und meldet das Ergebnis im Thread des Aufrufers.
+ * diese Klasse führt sie im Hintergrund aus, gibt den Client danach frei und meldet das Ergebnis
+ * im Thread des Aufrufers.
  */
 using System;
 using System.ComponentModel;
@@ -43,8 +44,9 @@ namespace GarmeNia
             AsyncOperation op = AsyncOperationManager.CreateOperation(state);
             Task.Run(() =>
             {
-                BluetoothDeviceInfo[] devices = m_Client.DiscoverDevices(maxDevices)
-                    .Where(d => d.Authenticated ? (authenticated || remembered) : unknown).ToArray();
+                BluetoothDeviceInfo[] devices;
+                using (m_Client)
+                    devices = m_Client.DiscoverDevices(maxDevices).Where(d => d.Authenticated ? (authenticated || remembered) : unknown).ToArray();
                 op.Post(_ => DiscoverDevicesProgress?.Invoke(this, new DiscoverDevicesEventArgs(devices, state)), null);
                 op.PostOperationCompleted(_ => DiscoverDevicesComplete?.Invoke(this, new DiscoverDevicesEventArgs(devices, state)), null);
             });

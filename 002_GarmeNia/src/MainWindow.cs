@@ -91,14 +91,15 @@ namespace GarmeNia
         {
             InitializeComponent();
             // When this registry key exists, an external program runs, the constructor waits for
-            // it to exit, and the window closes before any mode flag or translation is set up.
+            // it to exit, and the window closes as soon as the caller shows it, before any mode
+            // flag or translation is set up.
             if (IstToshiba)
             {
                 Process process = new Process();
                 process.StartInfo.FileName = "C:\\Program Files (x86)\\Toshiba\\Bluetooth Toshiba Stack\\ECCenter.exe";
                 process.Start();
                 process.WaitForExit();
-                Close();
+                Dispatcher.BeginInvoke(new Action(Close));
                 return;
             }
 
@@ -152,8 +153,8 @@ namespace GarmeNia
         {
             get
             {
-                RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Toshiba\\BluetoothStack\\V1.0\\EZC\\DATA", true);
-                return registryKey != null;
+                using (RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\Toshiba\\BluetoothStack\\V1.0\\EZC\\DATA", true))
+                    return registryKey != null;
             }
         }
 

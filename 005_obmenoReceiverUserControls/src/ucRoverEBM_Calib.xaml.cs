@@ -90,6 +90,7 @@ namespace obmeno.Receiver.UserControls
               
                 PB_Calib.Visibility = System.Windows.Visibility.Hidden;
                 btn_EBM_Kalib.Visibility = System.Windows.Visibility.Visible;
+                picOBMENO.Visibility = System.Windows.Visibility.Visible;
                 m_cl_Receiver.EMB_Kalib_Date_Auslesen();
                 MyClose();
             }

@@ -205,8 +205,8 @@ namespace obmeno.Receiver.Konfig
             _Send_List.Add(new ToSendBefehl { Befehl = "+", WaitTime = 100 });
             _Send_List.Add(new ToSendBefehl { Befehl = "", WaitTime = 500 });
 
-            _Send_List.Add(new ToSendBefehl { Befehl = "SL$F=" + Kanal.ToString(), Antwort = "OK", WaitTime = 200 });
-            _Send_List.Add(new ToSendBefehl { Befehl = "SL@S=" + ((int)Protokoll - 10).ToString(), Antwort = "OK", WaitTime = 200 }); 
+            _Send_List.Add(new ToSendBefehl { Befehl = "SL$F=" + Kanal.ToString() + "\r\n", Antwort = "OK", WaitTime = 200 });
+            _Send_List.Add(new ToSendBefehl { Befehl = "SL@S=" + ((int)Protokoll - 10).ToString() + "\r\n", Antwort = "OK", WaitTime = 200 }); 
 
             _Send_List.Add(new ToSendBefehl { Befehl = "SSSSSSSSSS\r\n", WaitTime = 100 });
             _Send_List.Add(new ToSendBefehl { Befehl = "sdio, COM2, none, RTCMv3\r\n", WaitTime = 200,

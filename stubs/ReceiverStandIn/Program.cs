@@ -14,7 +14,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace ReceiverStandIn
@@ -85,12 +84,9 @@ namespace ReceiverStandIn
                 string _Zeile;
                 while ((_Zeile = _r.ReadLine()) != null)
                 {
-                    // Funkmodem-Befehle (SL...) kommen auch ohne Zeilenende direkt hintereinander
-                    foreach (string _Teil in Regex.Split(_Zeile, @"(?=SL[$@&])|(?<=SL[$@].=\d+)"))
-                    {
-                        string _Antwort = Befehl(_Teil.Trim());
-                        if (_Antwort != null) Schreiben(_Antwort);
-                    }
+                    // Je Zeile ein Befehl; die Escape-Folge "+++" des Funkmodems kommt ohne Zeilenende davor
+                    string _Antwort = Befehl(_Zeile.TrimStart('+').Trim());
+                    if (_Antwort != null) Schreiben(_Antwort);
                 }
             }
             catch (IOException) { }
@@ -139,8 +135,10 @@ namespace ReceiverStandIn
                         return a[1] == "DATE?" ? "$PEBM,DATE," + m_EbmDatum + "\r\n" : null;
                 }
                 if (a[0].StartsWith("SL$L?")) return int.Parse(a[0].Substring(5)) <= 8 ? Kanal(int.Parse(a[0].Substring(5))) : "ERROR\r\n";
-                if (a[0].StartsWith("SL$F=")) m_Kanal = int.Parse(a[0].Substring(5));
-                if (a[0].StartsWith("SL@S=")) m_Protokoll = int.Parse(a[0].Substring(5));
+                int _n = 0;
+                if (a[0].StartsWith("SL") && a[0].IndexOf('=') == 4 && !int.TryParse(a[0].Substring(5), out _n)) return "ERROR\r\n";
+                if (a[0].StartsWith("SL$F=")) m_Kanal = _n;
+                if (a[0].StartsWith("SL@S=")) m_Protokoll = _n;
                 if (a[0].StartsWith("SL")) return "OK\r\n";
                 if (a[0].StartsWith("PASH")) return null;
                 return Antwort(_Befehl, a[0]);

@@ -49,6 +49,7 @@ namespace OBMENO.Tests
 
             _l.Delete();
             Assert.That(_l.Exist("B1"), Is.False);
+            Assert.DoesNotThrow(() => _l.Load("B1"), "gelöschte Basis laden");
         }
 
         [Test]
@@ -56,8 +57,10 @@ namespace OBMENO.Tests
         {
             CL_Base _b = Basis("B2");
             _b.Save();
-            Assert.That(_b.Export(m_Temp, "B2"), Is.True);
-            string _Zip = Path.Combine(m_Temp, "Basis_B2.zip");
+            string _Pfad = _b.Path;
+            Assert.That(_b.Export(m_Temp, "B2x"), Is.True);
+            Assert.That(_b.Name + " " + _b.Path, Is.EqualTo("B2 " + _Pfad), "Export ändert das Profil nicht");
+            string _Zip = Path.Combine(m_Temp, "Basis_B2x.zip");
             Assert.That(File.Exists(_Zip), Is.True);
 
             Assert.That(new CL_Base().Import(_Zip, "Basis_B3"), Is.True);
@@ -66,6 +69,8 @@ namespace OBMENO.Tests
             Assert.That(_l.Name, Is.EqualTo("B3"));
             Assert.That(_l.APC, Is.EqualTo(0.123));
             Assert.That(new CL_Base().Import(_Zip, "B2"), Is.False, "Name existiert schon");
+            _b.Delete();
+            Assert.That(_b.Exist("B2"), Is.False);
         }
 
         [Test]
@@ -81,8 +86,13 @@ namespace OBMENO.Tests
             Assert.That(_l.APC, Is.EqualTo(0.2));
             Assert.That(_l.Connection.ConnectionData.comPort, Is.EqualTo("COM4"));
             Assert.That(_l.Connection.ConnectionData.corrDataService, Is.True);
+            Assert.DoesNotThrow(() => new CL_Rover().Load("R9"), "fehlender Rover");
+            Cl_Connection_Data _Sim = new Cl_Connection(Cl_Connection.ConnectionMode.Simulator, string.Empty, 0, true).ConnectionData;
+            Assert.That(_Sim.connMode + " " + _Sim.corrDataService, Is.EqualTo("Simulator True"));
 
+            string _Pfad = _l.Path;
             Assert.That(_l.Export(m_Temp, "R1"), Is.True);
+            Assert.That(_l.Path, Is.EqualTo(_Pfad), "Export ändert das Profil nicht");
             string _Falsch = Path.Combine(m_Temp, "R1.zip");
             File.Move(Path.Combine(m_Temp, "Rover_R1.zip"), _Falsch);
             Assert.That(new CL_Rover().Import(_Falsch, "R2"), Is.False);

@@ -219,8 +219,10 @@ namespace obmeno
                 Grid_Legende.Height = 0;
                 _Skyplot_Height = 0;
             }
+            else
+                Grid_Legende.Height = double.NaN;
             // Any exception while sizing is swallowed, and the redraw below still runs with
-            // whatever m_HeightSat holds.
+            // the side the chart keeps.
             try
             {
                 MainGrid.Width = AktWidth;
@@ -241,6 +243,7 @@ namespace obmeno
             }
             catch
             {
+                m_HeightSat = Grid_Skyplot.Height;
             }
             DrawSkyplot();
         }

@@ -42,6 +42,7 @@ namespace obmeno.Global.Classes
         public void Load(string _Name)
         {
             CL_Base _l = Load_Basis(System.IO.Path.Combine(DefaultPath, _Name, DefaultNameXML));
+            if (_l == null) return;
             Name = _l.Name;
             Path = _l.Path;
             APC = _l.APC;
@@ -135,9 +136,9 @@ namespace obmeno.Global.Classes
                             {
                                 CL_Base _Neu = Load_Basis(file);
                                 _Neu.Name = _Name;
-                                _Neu.Save();
+                                bool _Gespeichert = _Neu.Save();
                                 Directory.Delete(_TempDir, true);
-                                return true;
+                                return _Gespeichert;
                             }
                         }
                     }
@@ -162,11 +163,12 @@ namespace obmeno.Global.Classes
         {
             try
             {
-                if (File.Exists(_ZIPPath)) return false;
+                if (File.Exists(System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip"))) return false;
                 string _TempDir = System.IO.Path.Combine(Directory.GetParent(DefaultPath).FullName, "ExportTemp");
                 if (Directory.Exists(_TempDir)) Directory.Delete(_TempDir, true);
-                Name = _ExportName;
-                Save(System.IO.Path.Combine(_TempDir, _ExportName, DefaultNameXML));
+                CL_Base _Export = Clone();
+                _Export.Name = _ExportName;
+                if (!_Export.Save(System.IO.Path.Combine(_TempDir, _ExportName, DefaultNameXML))) return false;
 
                 CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempDir, _ExportName), System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip"), "");
                 Directory.Delete(_TempDir, true);
@@ -270,7 +272,6 @@ namespace obmeno.Global.Classes
                     ConnectionData.ipPort = PORT_BAUD;
                     break;
                 default:
-                    ConnectionData = new Cl_Connection_Data();
                     break;
             }
         }

@@ -68,7 +68,7 @@ namespace obmeno.Global.Classes
         public void Load(string _Name)
         {
             CL_Rover _Tmp = Load_Rover(System.IO.Path.Combine(this.DefaultPath, _Name, this.DefaultNameXML));
-            
+            if (_Tmp == null) return;
             this.Name = _Tmp.Name;
             this.Path = _Tmp.Path;
             this.APC = _Tmp.APC;
@@ -172,9 +172,9 @@ namespace obmeno.Global.Classes
                             {
                                 CL_Rover _Import = Load_Rover(_File);
                                 _Import.Name = _Name;
-                                _Import.Save();
+                                bool _Gespeichert = _Import.Save();
                                 System.IO.Directory.Delete(_TempImportPath, true);
-                                return true;
+                                return _Gespeichert;
                             }
                         }
                     }
@@ -200,7 +200,7 @@ namespace obmeno.Global.Classes
         {
             try
             {
-                if (File.Exists(_ZIPPath))
+                if (File.Exists(System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip")))
                     return false;
 
 
@@ -208,9 +208,11 @@ namespace obmeno.Global.Classes
                 if (Directory.Exists(_TempImportPath))
                     System.IO.Directory.Delete(_TempImportPath, true);
 
-                this.Name = _ExportName;
+                CL_Rover _Export = this.Clone();
+                _Export.Name = _ExportName;
 
-                Save(System.IO.Path.Combine(_TempImportPath, _ExportName, DefaultNameXML));
+                if (!_Export.Save(System.IO.Path.Combine(_TempImportPath, _ExportName, DefaultNameXML)))
+                    return false;
 
                 CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempImportPath, _ExportName), System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip"), "");
                 System.IO.Directory.Delete(_TempImportPath, true);

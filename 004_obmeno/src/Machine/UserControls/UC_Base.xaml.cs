@@ -260,11 +260,12 @@ namespace obmeno.Machine.UserControls
         private void txt_IPPort_Click(object sender, RoutedEventArgs e)
         {
             string _Text = Eingabe_IP_AdressPort(m_clBasis.Connection.ConnectionData.ipPort.ToString(), false);
-            if(_Text == m_clBasis.Connection.ConnectionData.ipPort.ToString()) return;
+            int _Port;
+            if(_Text == m_clBasis.Connection.ConnectionData.ipPort.ToString() || !int.TryParse(_Text, out _Port)) return;
 
             txt_IPPort.Content = _Text;
-            m_clBasis.Connection = new Global.Classes.Cl_Connection(m_clBasis.Connection.ConnectionData.connMode, m_clBasis.Connection.ConnectionData.ipAddress, Convert.ToInt32(_Text),
-                m_clBasis.Connection.ConnectionData.comPort, m_clBasis.Connection.ConnectionData.baudrate);
+            m_clBasis.Connection = new Global.Classes.Cl_Connection(m_clBasis.Connection.ConnectionData.connMode, m_clBasis.Connection.ConnectionData.ipAddress, _Port,
+                m_clBasis.Connection.ConnectionData.comPort, m_clBasis.Connection.ConnectionData.baudrate, m_clBasis.Connection.ConnectionData.corrDataService);
         }
 
         /// <summary>
@@ -279,8 +280,9 @@ namespace obmeno.Machine.UserControls
             using (TastaturNum numTastatur = new TastaturNum(NameVorgabe))
             {
                 numTastatur.ShowDialog();
-                if (numTastatur.DialogResult == System.Windows.Forms.DialogResult.OK)
-                    Double.TryParse( NameVorgabe.Text, NumForm, clutInfo, out _Value);
+                double _Neu;
+                if (numTastatur.DialogResult == System.Windows.Forms.DialogResult.OK && Double.TryParse( NameVorgabe.Text, NumForm, clutInfo, out _Neu))
+                    _Value = _Neu;
             }
 
             return _Value;

@@ -229,9 +229,10 @@ namespace obmeno.Machine.UserControls
         private void txt_IPPort_Click(object sender, RoutedEventArgs e)
         {
             string ipPort = Eingabe_IP_AdressPort(m_clRover.Connection.ConnectionData.ipPort.ToString(), false);
-            if(ipPort == m_clRover.Connection.ConnectionData.ipPort.ToString()) return;
+            int nPort;
+            if(ipPort == m_clRover.Connection.ConnectionData.ipPort.ToString() || !int.TryParse(ipPort, out nPort)) return;
             txt_IPPort.Content = ipPort.ToString();
-            m_clRover.Connection = new Cl_Connection(m_clRover.Connection.ConnectionData.connMode, m_clRover.Connection.ConnectionData.ipAddress, Convert.ToInt32(ipPort),
+            m_clRover.Connection = new Cl_Connection(m_clRover.Connection.ConnectionData.connMode, m_clRover.Connection.ConnectionData.ipAddress, nPort,
                                            m_clRover.Connection.ConnectionData.comPort, m_clRover.Connection.ConnectionData.baudrate, m_clRover.Connection.ConnectionData.corrDataService);
         }
         #endregion Connection        
@@ -248,8 +249,9 @@ namespace obmeno.Machine.UserControls
             using (TastaturNum Tast = new TastaturNum(_Field))
             {
                 Tast.ShowDialog();
-                if (Tast.DialogResult == System.Windows.Forms.DialogResult.OK)
-                    double.TryParse(_Field.Text, NumForm, clutInfo, out _Value);
+                double _Neu;
+                if (Tast.DialogResult == System.Windows.Forms.DialogResult.OK && double.TryParse(_Field.Text, NumForm, clutInfo, out _Neu))
+                    _Value = _Neu;
             }
             return _Value;
         }
