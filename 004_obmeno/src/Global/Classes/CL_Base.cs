@@ -163,14 +163,15 @@ namespace obmeno.Global.Classes
         {
             try
             {
-                if (File.Exists(System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip"))) return false;
+                string _ZipDatei = System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip");
+                if (File.Exists(_ZipDatei)) return false;
                 string _TempDir = System.IO.Path.Combine(Directory.GetParent(DefaultPath).FullName, "ExportTemp");
                 if (Directory.Exists(_TempDir)) Directory.Delete(_TempDir, true);
                 CL_Base _Export = Clone();
                 _Export.Name = _ExportName;
                 if (!_Export.Save(System.IO.Path.Combine(_TempDir, _ExportName, DefaultNameXML))) return false;
 
-                CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempDir, _ExportName), System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip"), "");
+                CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempDir, _ExportName), _ZipDatei, "");
                 Directory.Delete(_TempDir, true);
                 return true;
             }

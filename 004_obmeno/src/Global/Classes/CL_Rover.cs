@@ -200,7 +200,8 @@ namespace obmeno.Global.Classes
         {
             try
             {
-                if (File.Exists(System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip")))
+                string _ZipDatei = System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip");
+                if (File.Exists(_ZipDatei))
                     return false;
 
 
@@ -214,7 +215,7 @@ namespace obmeno.Global.Classes
                 if (!_Export.Save(System.IO.Path.Combine(_TempImportPath, _ExportName, DefaultNameXML)))
                     return false;
 
-                CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempImportPath, _ExportName), System.IO.Path.Combine(_ZIPPath, m_csIndikatorImExport + _ExportName + ".zip"), "");
+                CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempImportPath, _ExportName), _ZipDatei, "");
                 System.IO.Directory.Delete(_TempImportPath, true);
 
                 return true;
