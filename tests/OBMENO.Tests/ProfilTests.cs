@@ -5,7 +5,7 @@ using obmeno.Global.Classes;
 
 namespace OBMENO.Tests
 {
-    /// <summary>Basis- und Rover-Profile (004) in einem leeren Arbeitsverzeichnis.</summary>
+    /// <summary>Basis- und Rover-Profile (obmeno.Machine) in einem leeren Arbeitsverzeichnis.</summary>
     [TestFixture]
     public class ProfilTests
     {
