@@ -93,13 +93,13 @@ namespace obmeno.Receiver.Konfig
         }
 
         /// <summary>Startet die Kalibrierung des Neigungssensors (EBM) im Rover.</summary>
-        public void EMB_Kalib()
+        public void EBM_Kalib()
         {
             Einreihen(new List<ToSendBefehl> { new ToSendBefehl { Befehl = "$PEBM,CAL\r\n", WaitTime = 100 } });
         }
 
         /// <summary>Fragt das Datum der letzten EBM-Kalibrierung ab (Antwort $PEBM,DATE,...).</summary>
-        public void EMB_Kalib_Date_Auslesen()
+        public void EBM_Kalib_Date_Auslesen()
         {
             Einreihen(new List<ToSendBefehl> { new ToSendBefehl { Befehl = "$PEBM,DATE?\r\n", WaitTime = 250, EBefehl = eBefehl.EBM_Datum } });
         }
@@ -208,7 +208,7 @@ namespace obmeno.Receiver.Konfig
                 Typ_Setzen(_m.Groups["Name"].Value.Contains("3G") ? eReceiverType.MiraQLX_3G : eReceiverType.RenviVex_V1, eReceiverHersteller.Septentrio);
             else if (_Antwort.Split(',').Length > 3 || !_Antwort.StartsWith("$R: gdio"))
             {
-                m_Data = CL_Receiver_Parser_APS3GX.Praser(_Antwort.Split(','), m_Data);
+                m_Data = CL_Receiver_Parser_APS3GX.Parser(_Antwort.Split(','), m_Data);
                 Melden();
             }
         }

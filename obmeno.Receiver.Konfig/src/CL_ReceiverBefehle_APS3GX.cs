@@ -8,38 +8,38 @@ namespace obmeno.Receiver.Konfig
 
         internal static List<ToSendBefehl> Receiver_Einstellungen_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Korrekturdatenquelle auslesen
             foreach (ToSendBefehl tb in Receiver_Korrekturdatenquelle_Auslesen(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Funkmodem auslesen
             foreach (ToSendBefehl tb in Funkmodem_Auslesen(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Empfangsmodus auslesen
             foreach (ToSendBefehl tb in Receiver_Modus_Auslesen(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         private static List<ToSendBefehl> SaveKonfig(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
 
-            return liTTostent;
+            return liToSend;
         }
 
 
@@ -47,43 +47,43 @@ namespace obmeno.Receiver.Konfig
 
         internal static List<ToSendBefehl> Funkmodem_Einstellen(CL_Receiver_Data.Receiver_Data clReceiverData, int Kanal, eRadioProtocol Protokoll)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Funkkanal Einstellen
             foreach (ToSendBefehl tb in Funkmodem_Funkkanal_Einstellen_ohne_DaisyChain(clReceiverData, Kanal))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Funkprotokoll Einstellen
             foreach (ToSendBefehl tb in Funkmodem_Funkprotokoll_Einstellen_ohne_DaisyChain(clReceiverData, Protokoll))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Da der Telegrammnaalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
             foreach (ToSendBefehl tb in SaveKonfig(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
 
 
-            return liTTostent;
+            return liToSend;
 
 
 
@@ -93,33 +93,33 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Funkmodem_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Funkkanalliste auslesen
             foreach (ToSendBefehl tb in Funkmodem_Funkkanalliste_Auslesen_ohne_DaisyChain(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Aktuelle Kanal auslesen
             foreach (ToSendBefehl tb in Funkmodem_Funkkanal_Auslesen_ohne_DaisyChain(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Funkprotokoll auslesen
             foreach (ToSendBefehl tb in Funkmodem_Funkprotokoll_Auslesen_ohne_DaisyChain(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
@@ -127,64 +127,64 @@ namespace obmeno.Receiver.Konfig
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
-            return liTTostent;
+            return liToSend;
 
         }
 
 
         internal static List<ToSendBefehl> Funkmodem_Funkkanal_Einstellen(CL_Receiver_Data.Receiver_Data clReceiverData, int Kanal)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Funkkanal Einstellen
             foreach (ToSendBefehl tb in Funkmodem_Funkkanal_Einstellen_ohne_DaisyChain(clReceiverData, Kanal))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Da der Telegrammnaalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
             foreach (ToSendBefehl tb in SaveKonfig(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         internal static List<ToSendBefehl> Funkmodem_Funkkanal_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Aktuelle Kanal auslesen
             foreach (ToSendBefehl tb in Funkmodem_Funkkanal_Auslesen_ohne_DaisyChain(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
@@ -192,32 +192,32 @@ namespace obmeno.Receiver.Konfig
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         private static List<ToSendBefehl> Funkmodem_Funkkanal_Einstellen_ohne_DaisyChain(CL_Receiver_Data.Receiver_Data clReceiverData, int Kanal)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL$F=" + Kanal.ToString() + "\r\n", WaitTime = 200 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL**>\r\n", WaitTime = 200 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL$F=" + Kanal.ToString() + "\r\n", WaitTime = 200 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL**>\r\n", WaitTime = 200 });
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         private static List<ToSendBefehl> Funkmodem_Funkkanal_Auslesen_ohne_DaisyChain(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL&F?\r\n", WaitTime = 100, EBefehl = eBefehl.Funkkanal });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL&F?\r\n", WaitTime = 100, EBefehl = eBefehl.Funkkanal });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -225,56 +225,56 @@ namespace obmeno.Receiver.Konfig
 
         internal static List<ToSendBefehl> Funkmodem_Funkprotokoll_Einstellen(CL_Receiver_Data.Receiver_Data clReceiverData, eRadioProtocol Protokoll)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Funkprotokoll Einstellen
             foreach (ToSendBefehl tb in Funkmodem_Funkprotokoll_Einstellen_ohne_DaisyChain(clReceiverData, Protokoll))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Da der Telegrammnaalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
             foreach (ToSendBefehl tb in SaveKonfig(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         internal static List<ToSendBefehl> Funkmodem_Funkprotokoll_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Funkprotokoll auslesen
             foreach (ToSendBefehl tb in Funkmodem_Funkprotokoll_Auslesen_ohne_DaisyChain(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
@@ -282,35 +282,35 @@ namespace obmeno.Receiver.Konfig
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
-            return liTTostent;
+            return liToSend;
 
         }
 
 
         private static List<ToSendBefehl> Funkmodem_Funkprotokoll_Einstellen_ohne_DaisyChain(CL_Receiver_Data.Receiver_Data clReceiverData, eRadioProtocol Protokoll)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL@S=" + ((int)Protokoll - 10).ToString() + "\r\n", WaitTime = 200 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL**>\r\n", WaitTime = 200 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL@S=" + (Protokoll - eRadioProtocol.SATEL).ToString() + "\r\n", WaitTime = 200 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL**>\r\n", WaitTime = 200 });
 
-            return liTTostent;
+            return liToSend;
 
         }
 
 
         private static List<ToSendBefehl> Funkmodem_Funkprotokoll_Auslesen_ohne_DaisyChain(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL@S?\r\n", WaitTime = 100, EBefehl = eBefehl.Protokoll });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL@S?\r\n", WaitTime = 100, EBefehl = eBefehl.Protokoll });
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -318,42 +318,42 @@ namespace obmeno.Receiver.Konfig
 
         internal static List<ToSendBefehl> Funkmodem_Funkkanalliste_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisychain aktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Aufbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Funkkanalliste auslesen
             foreach (ToSendBefehl tb in Funkmodem_Funkkanalliste_Auslesen_ohne_DaisyChain(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
 
             // Daisychain deaktivieren
             foreach (ToSendBefehl tb in FunkmodemDaisyChain_Abbau(clReceiverData))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         private static List<ToSendBefehl> Funkmodem_Funkkanalliste_Auslesen_ohne_DaisyChain(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             for (int i = 1; i < 30; i++)
             {
-                liTTostent.Add(new ToSendBefehl() { Befehl = "SL$L?" + i.ToString() + "\r\n", WaitTime = 10, EBefehl = eBefehl.Funkkanalliste });
+                liToSend.Add(new ToSendBefehl() { Befehl = "SL$L?" + i.ToString() + "\r\n", WaitTime = 10, EBefehl = eBefehl.Funkkanalliste });
             }
 
-            return liTTostent;
+            return liToSend;
         }
 
 
@@ -361,7 +361,7 @@ namespace obmeno.Receiver.Konfig
 
         private static List<ToSendBefehl> FunkmodemDaisyChain_Aufbau(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
             // Wenn Verbindung bzw unknownn dann jetzt erst ermitteln
@@ -371,12 +371,12 @@ namespace obmeno.Receiver.Konfig
             {
                 foreach (ToSendBefehl tb in Receiver_Korrekturdatenquelle_Auslesen(clReceiverData))
                 {
-                    liTTostent.Add(tb);
+                    liToSend.Add(tb);
                 }
             }
 
             // Access-Pin GP1 High
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 EBefehl = eBefehl.None,
                 Befehl = "sgpf, GP1, Output, none, LevelHigh\r\n",
@@ -385,7 +385,7 @@ namespace obmeno.Receiver.Konfig
 
 
             // Pin GP2 Low
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 EBefehl = eBefehl.None,
                 Befehl = "sgpf, GP2, Output, none, LevelLow\r\n",
@@ -393,7 +393,7 @@ namespace obmeno.Receiver.Konfig
             }); // Softwarebefehl
 
             // Pin GP3 Low
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 EBefehl = eBefehl.None,
                 Befehl = "sgpf, GP3, Output, none, LevelLow\r\n",
@@ -401,14 +401,14 @@ namespace obmeno.Receiver.Konfig
             }); // Softwarebefehl
 
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 EBefehl = eBefehl.None,
                 Befehl = "sdio,COM2,DC1,DC2\r\n",
                 WaitTime = 100
             });
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 EBefehl = eBefehl.None,
                 Befehl = "sdio,COM3,DC2,DC1\r\n",
@@ -418,20 +418,20 @@ namespace obmeno.Receiver.Konfig
 
 
             // Wakup Receiver
-            liTTostent.Add(new ToSendBefehl() { WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { WaitTime = 100 });
 
 
             // Non Logging Quit
-            liTTostent.Add(new ToSendBefehl() { Befehl = "+", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "+", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "+", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "+", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "+", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "+", WaitTime = 100 });
 
             // 1sec warten
-            liTTostent.Add(new ToSendBefehl() { WaitTime = 1000 });
+            liToSend.Add(new ToSendBefehl() { WaitTime = 1000 });
 
 
 
-            return liTTostent;
+            return liToSend;
 
 
         }
@@ -439,25 +439,25 @@ namespace obmeno.Receiver.Konfig
 
         private static List<ToSendBefehl> FunkmodemDaisyChain_Abbau(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Daisy Chain Funkmodem quit 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SL@X=9\r\n", WaitTime = 250 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SL@X=9\r\n", WaitTime = 250 });
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "SSSSSSSSSS\r\n", WaitTime = 1000 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "SSSSSSSSSS\r\n", WaitTime = 1000 });
 
             // Sicherheitshalber schon mal die Korrekturdatenquelle
             foreach (ToSendBefehl tb in Receiver_Korrekturdatenquelle_Einstellen(clReceiverData, clReceiverData.Empfang_Korrekturdaten))
             {
-                liTTostent.Add(tb);
+                liToSend.Add(tb);
             }
 
             // Empfänger für NMEA setzen
-            liTTostent.Add(new ToSendBefehl() { Befehl = "sdio, COM3, auto, NMEA\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "sdio, COM3, auto, NMEA\r\n", WaitTime = 100 });
 
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -466,42 +466,42 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Receiver_Modus_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "$gpm\r\n", WaitTime = 250 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "$gpm\r\n", WaitTime = 250 });
 
-            return liTTostent;
+            return liToSend;
 
         }
 
 
         internal static List<ToSendBefehl> Receiver_Modus_Rover_Einstellen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setCOMSettings, COM1, baud2400, BITS8, NO, BIT1, NONE\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setCOMSettings, COM2, baud115200 ,BITS8 ,NO ,BIT1 ,RTS | CTS\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setCOMSettings, COM3, baud115200 ,BITS8 ,NO ,BIT1 , RTS | CTS\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setDataInOut, COM4, none, none\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setDataInOut, COM3, auto, SBF + NMEA\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "sdio, COM2, auto, none\r\n", WaitTime = 100 });
-
-
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setPVTMode, Rover, StandAlone + DGPS + RTKFloat + RTKFixed\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setAntennaOffset, Main, 0.0000, 0.0000, 0.0000, \"APSAPS-3L NONE\", \"APS3G\", 0\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setMarkerParameters, APS_, ,\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "setGeoidUndulation, manual, 0.0\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "$sno, Stream1, COM3, GGA+GSA+GST+GMP, msec500\r\n", WaitTime = 100 });
-            liTTostent.Add(new ToSendBefehl() { Befehl = "$sno, Stream2, COM3, GSV, sec5\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setCOMSettings, COM1, baud2400, BITS8, NO, BIT1, NONE\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setCOMSettings, COM2, baud115200 ,BITS8 ,NO ,BIT1 ,RTS | CTS\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setCOMSettings, COM3, baud115200 ,BITS8 ,NO ,BIT1 , RTS | CTS\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setDataInOut, COM4, none, none\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setDataInOut, COM3, auto, SBF + NMEA\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "sdio, COM2, auto, none\r\n", WaitTime = 100 });
 
 
+            liToSend.Add(new ToSendBefehl() { Befehl = "setPVTMode, Rover, StandAlone + DGPS + RTKFloat + RTKFixed\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setAntennaOffset, Main, 0.0000, 0.0000, 0.0000, \"APSAPS-3L NONE\", \"APS3G\", 0\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setMarkerParameters, APS_, ,\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "setGeoidUndulation, manual, 0.0\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "$sno, Stream1, COM3, GGA+GSA+GST+GMP, msec500\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "$sno, Stream2, COM3, GSV, sec5\r\n", WaitTime = 100 });
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
-
-            liTTostent.Add(new ToSendBefehl() { WaitTime = 2000 }); // Warte auf das Telegramm vom Receiver restart
 
 
-            return liTTostent;
+            liToSend.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
+
+            liToSend.Add(new ToSendBefehl() { WaitTime = 2000 }); // Warte auf das Telegramm vom Receiver restart
+
+
+            return liToSend;
 
         }
 
@@ -510,38 +510,38 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Receiver_Modus_Basis_Einstellen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Wir müssen reduzieren auf eine NMEA-Ausgabe, sonst gibs später Probleme beim einsetzen der Position (parser)
-            liTTostent.Add(new ToSendBefehl() { Befehl = "$sno, Stream1, COM3, GGA+GSA, sec1\r\n", Antwort = "$R: sno, Stream1, COM3, GGA+GSA, sec1\r\n  NMEAOutput, Stream1, COM3, GGA+GSA, sec1", WaitTime = 500 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "$sno, Stream1, COM3, GGA+GSA, sec1\r\n", Antwort = "$R: sno, Stream1, COM3, GGA+GSA, sec1\r\n  NMEAOutput, Stream1, COM3, GGA+GSA, sec1", WaitTime = 500 });
 
 
 
             // Statischen Modus einstellen
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "$spm, Static, all, Auto\r\n",
                 Antwort = "$R: spm, Static, all, Auto\r\n  PVTMode, Static, StandAlone+SBAS+DGPS+RTKFloat+RTKFixed, auto, off",
                 WaitTime = 1000
             });
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
 
 
-            return liTTostent;
+            return liToSend;
         }
 
 
         internal static List<ToSendBefehl> Receiver_Korrekturdatenquelle_Auslesen(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Korrekturdatenquelle auslesen
-            liTTostent.Add(new ToSendBefehl() { Befehl = "$gdio, COM2\r\n", WaitTime = 250 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "$gdio, COM2\r\n", WaitTime = 250 });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -549,7 +549,7 @@ namespace obmeno.Receiver.Konfig
             eKorrekturdaten _eKorrekturdaten)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
             // Korrekturdatenquelle einstellen
@@ -558,19 +558,19 @@ namespace obmeno.Receiver.Konfig
                 case eKorrekturdaten.Unknown:
                 case eKorrekturdaten.Funkmodem:
 
-                    liTTostent.Add(new ToSendBefehl() { Befehl = "sdio, COM2, auto, none\r\n", WaitTime = 250 });
+                    liToSend.Add(new ToSendBefehl() { Befehl = "sdio, COM2, auto, none\r\n", WaitTime = 250 });
                     break;
 
 
                 case eKorrekturdaten.Verbindung:
-                    liTTostent.Add(new ToSendBefehl() { Befehl = "sdio, COM2, none, none\r\n", WaitTime = 250 });
+                    liToSend.Add(new ToSendBefehl() { Befehl = "sdio, COM2, none, none\r\n", WaitTime = 250 });
                     break;
 
             }
 
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -578,10 +578,10 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Basis_Position_Ermitteln(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "$spm, Static, all, Auto\r\n",
                 Antwort = "$R: spm, Static, all, Auto\r\n  PVTMode, Static, StandAlone+SBAS+DGPS+RTKFloat+RTKFixed, auto",
@@ -589,18 +589,18 @@ namespace obmeno.Receiver.Konfig
             });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
         internal static List<ToSendBefehl> Basis_Position_Setzen(CL_Receiver_Data.Receiver_Data clReceiverData, double Latitude, double Longitude, double Altitude)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
             // Position einstellen
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "sspg, Geodetic1, " + System.Math.Round(Latitude, 9).ToString().Replace(",", ".") + ", " + System.Math.Round(Longitude, 9).ToString().Replace(",", ".") + ", " + Altitude.ToString().Replace(",", ".") + ", WGS84\r\n",
                 Antwort = "$R: sspg, Geodetic1,",
@@ -609,7 +609,7 @@ namespace obmeno.Receiver.Konfig
 
 
             // Basisposition konfigurieren
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "spm, Static, all, Geodetic1\r\n",
                 Antwort = "$R: spm, Static, all, Geodetic1\r\n  PVTMode, Static, StandAlone+SBAS+DGPS+RTKFloat+RTKFixed, Geodetic1",
@@ -617,10 +617,10 @@ namespace obmeno.Receiver.Konfig
             });
 
 
-            liTTostent.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
+            liToSend.Add(new ToSendBefehl() { Befehl = "eccf, Current, Boot\r\n", WaitTime = 100 });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -628,17 +628,17 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Reset_Receiver_Basis(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "SL@X=9\r\n",
                 WaitTime = 500
             }); // Daisy Chain quit
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "SSSSSSSSSS\r\n",
                 WaitTime = 500
@@ -648,7 +648,7 @@ namespace obmeno.Receiver.Konfig
 
             // Rücksetzen, damit wieder defaultmäßig auf COM2 geschickt wird, egal ob nun
             // Basis oder Rover
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "$sdio, COM2, none, RTCMv3\r\n",
                 WaitTime = 500
@@ -656,14 +656,14 @@ namespace obmeno.Receiver.Konfig
 
 
             // sourcen für run 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "$sdio, COM3, auto, NMEA\r\n",
                 WaitTime = 500
             });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -671,17 +671,17 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Reset_Receiver_Rover(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
 
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "SL@X=9\r\n",
                 WaitTime = 500
             }); // Daisy Chain quit
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "SSSSSSSSSS\r\n",
                 WaitTime = 500
@@ -690,7 +690,7 @@ namespace obmeno.Receiver.Konfig
 
 
             // Rücksetzen auf run-Modus
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "$sdio, COM2, auto, none\r\n",
                 WaitTime = 500
@@ -698,14 +698,14 @@ namespace obmeno.Receiver.Konfig
 
 
             // sourcen für run 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "$sdio, COM3, auto, NMEA\r\n",
                 WaitTime = 500
             });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 
@@ -716,9 +716,9 @@ namespace obmeno.Receiver.Konfig
         internal static List<ToSendBefehl> Restart_Receiver(CL_Receiver_Data.Receiver_Data clReceiverData)
         {
 
-            List<ToSendBefehl> liTTostent = new List<ToSendBefehl>();
+            List<ToSendBefehl> liToSend = new List<ToSendBefehl>();
 
-            liTTostent.Add(new ToSendBefehl()
+            liToSend.Add(new ToSendBefehl()
             {
                 Befehl = "exeResetReceiver, Hard, none\r\n",
                 WaitTime = 100,
@@ -726,7 +726,7 @@ namespace obmeno.Receiver.Konfig
             });
 
 
-            return liTTostent;
+            return liToSend;
 
         }
 

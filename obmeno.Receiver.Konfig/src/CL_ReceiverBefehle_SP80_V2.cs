@@ -50,8 +50,7 @@ namespace obmeno.Receiver.Konfig
                 case eReceiverType.MiraQLX_3G:
                     return Einstellungen_Receiver_Septentrio();
                 default:
-                    List<ToSendBefehl> _Send_List_ = new List<ToSendBefehl>();
-                    return _Send_List_;
+                    return new List<ToSendBefehl>();
             }
         }
 
@@ -206,7 +205,7 @@ namespace obmeno.Receiver.Konfig
             _Send_List.Add(new ToSendBefehl { Befehl = "", WaitTime = 500 });
 
             _Send_List.Add(new ToSendBefehl { Befehl = "SL$F=" + Kanal.ToString() + "\r\n", Antwort = "OK", WaitTime = 200 });
-            _Send_List.Add(new ToSendBefehl { Befehl = "SL@S=" + ((int)Protokoll - 10).ToString() + "\r\n", Antwort = "OK", WaitTime = 200 }); 
+            _Send_List.Add(new ToSendBefehl { Befehl = "SL@S=" + (Protokoll - eRadioProtocol.SATEL).ToString() + "\r\n", Antwort = "OK", WaitTime = 200 }); 
 
             _Send_List.Add(new ToSendBefehl { Befehl = "SSSSSSSSSS\r\n", WaitTime = 100 });
             _Send_List.Add(new ToSendBefehl { Befehl = "sdio, COM2, none, RTCMv3\r\n", WaitTime = 200,
@@ -229,8 +228,7 @@ namespace obmeno.Receiver.Konfig
                 case eReceiverHersteller.Spectra:
                     return Einstellungen_Basis_Spectra(); 
             }
-            List<ToSendBefehl> _Send_List = new List<ToSendBefehl>();
-            return _Send_List;
+            return new List<ToSendBefehl>();
         }
 
         private static List<ToSendBefehl> Einstellungen_Basis_Septentrio()
@@ -301,8 +299,7 @@ namespace obmeno.Receiver.Konfig
         {
             double _Deg = Math.Floor(Min_Sec / 100);
             double _Sec = ((Min_Sec / 100) - _Deg) * 5 / 3;
-            double _back = _Deg + _Sec;
-            return _back;
+            return _Deg + _Sec;
         }
 
         

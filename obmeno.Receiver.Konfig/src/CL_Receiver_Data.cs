@@ -45,7 +45,7 @@ namespace obmeno.Receiver.Konfig
     }
 
     /// <summary>
-    /// Funkprotokolle des Funkmodems; der Modembefehl SL@S zählt sie ab 0 (Wert - 10).
+    /// Funkprotokolle des Funkmodems; der Modembefehl SL@S zählt sie ab 0 (Wert - SATEL).
     /// </summary>
     public enum eRadioProtocol
     {

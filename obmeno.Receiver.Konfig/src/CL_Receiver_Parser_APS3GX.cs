@@ -7,7 +7,7 @@ namespace obmeno.Receiver.Konfig
     internal static class CL_Receiver_Parser_APS3GX
     {
 
-        internal static CL_Receiver_Data.Receiver_Data Praser(string[] _arr, CL_Receiver_Data.Receiver_Data _Data)
+        internal static CL_Receiver_Data.Receiver_Data Parser(string[] _arr, CL_Receiver_Data.Receiver_Data _Data)
         {
             switch (_arr[0])
             {
@@ -52,16 +52,13 @@ namespace obmeno.Receiver.Konfig
 
         internal static bool Parser_Funkmodem_Funkkanal(string _str, ref CL_Receiver_Data.Receiver_Data _Data)
         {
-            CultureInfo enUS = CultureInfo.InvariantCulture;
-
             try
             {
                 System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("(TX (?<tx>(\\d)+.(\\d+)) MHz, RX (?<rx>(\\d+).(\\d+)) MHz)", System.Text.RegularExpressions.RegexOptions.None);
 
                 System.Text.RegularExpressions.Match m = r.Match(_str);
 
-                string Value = m.Result("${rx}");
-                double RXValue = double.Parse(Value, enUS);
+                double RXValue = double.Parse(m.Result("${rx}"), CultureInfo.InvariantCulture);
 
 
 
@@ -97,7 +94,7 @@ namespace obmeno.Receiver.Konfig
                 System.Text.RegularExpressions.Match m = r.Match(_str);
 
 
-                _Data.Einstellungen_Funkmodem.Protokoll = (eRadioProtocol)(int.Parse(m.Result("${Protokoll}")) + 10);
+                _Data.Einstellungen_Funkmodem.Protokoll = eRadioProtocol.SATEL + int.Parse(m.Result("${Protokoll}"));
 
 
 
@@ -114,8 +111,6 @@ namespace obmeno.Receiver.Konfig
 
         internal static bool Parser_Funkmodem_Funkkanalliste(string _str, ref CL_Receiver_Data.Receiver_Data _Data)
         {
-            CultureInfo enUS = CultureInfo.InvariantCulture;
-
             try
             {
 
@@ -147,7 +142,7 @@ namespace obmeno.Receiver.Konfig
 
                         string _TxHz = _m_tx.Result("${TxFrequenz}");
 
-                        double _dTxHz = double.Parse(_TxHz, enUS);
+                        double _dTxHz = double.Parse(_TxHz, CultureInfo.InvariantCulture);
 
                         if (_dTxHz >= 448) _dTxHz = 0;
 
@@ -157,7 +152,7 @@ namespace obmeno.Receiver.Konfig
 
                         string _RxHz = _m_rx.Result("${RxFrequenz}");
 
-                        double _dRxHz = double.Parse(_RxHz, enUS);
+                        double _dRxHz = double.Parse(_RxHz, CultureInfo.InvariantCulture);
 
 
                         // Anlegen Liste

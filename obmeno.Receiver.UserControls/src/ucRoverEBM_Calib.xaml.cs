@@ -73,7 +73,7 @@ namespace obmeno.Receiver.UserControls
             m_clTimer.Tick += m_clTimer_Tick;
             m_clTimer.Start();
 
-            m_cl_Receiver.EMB_Kalib();
+            m_cl_Receiver.EBM_Kalib();
         }
 
         private void m_clTimer_Tick(object sender, EventArgs e)
@@ -91,7 +91,7 @@ namespace obmeno.Receiver.UserControls
                 PB_Calib.Visibility = System.Windows.Visibility.Hidden;
                 btn_EBM_Kalib.Visibility = System.Windows.Visibility.Visible;
                 picOBMENO.Visibility = System.Windows.Visibility.Visible;
-                m_cl_Receiver.EMB_Kalib_Date_Auslesen();
+                m_cl_Receiver.EBM_Kalib_Date_Auslesen();
                 MyClose();
             }
         }

@@ -87,8 +87,8 @@ namespace OBMENO.Tests
             Assert.That(m_GNSS.GGA.Altitude + m_GNSS.GGA.GeoidalSeparation, Is.EqualTo(600.125).Within(1e-3));
 
             m_Receiver.Restart_Receiver();
-            m_Receiver.EMB_Kalib();
-            m_Receiver.EMB_Kalib_Date_Auslesen();
+            m_Receiver.EBM_Kalib();
+            m_Receiver.EBM_Kalib_Date_Auslesen();
             Assert.That(Warten(() => !string.IsNullOrEmpty(m_Receiver.Receiver_Data.EBM_Kalib_Datum) && m_Receiver.Receiver_Data.EBM_Kalib_Datum != "none"), Is.True);
             Assert.That(m_Empfaenger.Befehle.Any(b => b.StartsWith("$PEBM,CAL")), Is.True);
         }
