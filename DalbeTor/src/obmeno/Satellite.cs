@@ -100,13 +100,7 @@ namespace obmeno
         /// </summary>
         public Satellite Clone()
         {
-            Satellite _Sat = new Satellite(Name, SatTyp, Elevation, Azimuth, dB);
-            _Sat.Name = Name;
-            _Sat.SatTyp = SatTyp;
-            _Sat.Elevation = Elevation;
-            _Sat.Azimuth = Azimuth;
-            _Sat.dB = dB;
-            return (_Sat);
+            return new Satellite(Name, SatTyp, Elevation, Azimuth, dB);
         }
 
         public Satellite ToRemove

@@ -24,7 +24,7 @@ namespace obmeno
 
         #region Private Methods
 
-        // Die Szagle zwischen den Grid_Skypölot_Sat und dem Grid_Legende
+        // Die Seitenlänge des Skyplots ohne die Höhe der Grid_Legende
         private int m_Size = 0;
         
         /// <summary>
@@ -154,9 +154,7 @@ namespace obmeno
 
         private double ConvertDegtoRad(double deg)
         {
-            double _Rad = 0;
-            _Rad = (Math.PI/180)*deg;
-            return _Rad;
+            return (Math.PI/180)*deg;
         }
 
         #endregion
@@ -197,7 +195,6 @@ namespace obmeno
                     break;
                 }
             m_Satellite_List.Add(Sat.Clone());
-            Sat = null;
         }
 
         /// <summary>
