@@ -20,7 +20,7 @@ namespace RenviVex
                 Logger.writeToLogFile(csFehler);
             OBMENO_Sprache.FRM_Sprache clSprache = new OBMENO_Sprache.FRM_Sprache();
             clSprache.Code = CL_RenviVex_Global.m_clUserConfig.LänderCode;
-            SetLanguage(clSprache.aktuellesLand.Wieland);
+            SetLanguage(clSprache.aktuellesLand.Sprache);
         }
 
         internal static void SetLanguage(eAldenorLanguage eLanguage)

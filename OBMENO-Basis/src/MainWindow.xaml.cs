@@ -34,7 +34,7 @@ namespace RenviVex
         internal static NumberStyles NumForm = NumberStyles.Any;
         private bool m_bMini = false;
         private static System.Drawing.Point StartPoint = new System.Drawing.Point();
-        internal bool m_bExeption = false;
+        internal bool m_bException = false;
 
         private System.Windows.Threading.DispatcherTimer m_clTimer = new System.Windows.Threading.DispatcherTimer();
 
@@ -172,7 +172,7 @@ namespace RenviVex
             m_Sprache.Code = clForm.neueLaendereinstellung.Code;
             CL_RenviVex_Global.m_clUserConfig.LänderCode = m_Sprache.aktuellesLand.Code;
             CL_RenviVex_Global.m_clUserConfig.Save();
-            App.SetLanguage(m_Sprache.aktuellesLand.Wieland);
+            App.SetLanguage(m_Sprache.aktuellesLand.Sprache);
             clForm.Dispose();
 
             ChangeLanguage(App.m_eAldenorLanguage);
@@ -220,7 +220,7 @@ namespace RenviVex
         private void ClConnection_OnException(object sender, ConnectionEventArgs e)
         {
             Logger.writeToLogFile(e.Message.ToString());
-            m_bExeption = true;
+            m_bException = true;
         }
 
         private void clReceiver_OnReceiving(object sender, Konfig.Konfig_Receiver_EventArgs.Receiver_Daten e)
@@ -266,7 +266,7 @@ namespace RenviVex
 
                 clConnection.OnException += new EventHandler<ConnectionEventArgs>(ClConnection_OnException);
                 clConnection.OnReceiving += new EventHandler<DataStreamEventArgs>(clReceiver.Connection_OnReceiving_Data);
-                clConnection.OnReceiving += new EventHandler<DataStreamEventArgs>(clGNSS.Connection_OnReceiving_NEMA);
+                clConnection.OnReceiving += new EventHandler<DataStreamEventArgs>(clGNSS.Connection_OnReceiving_NMEA);
 
                 clReceiver.OnTransmitting += new EventHandler<DataStreamEventArgs>(clConnection.Send);
                 clReceiver.OnReceiverDatenChange += new EventHandler<Konfig.Konfig_Receiver_EventArgs.Receiver_Daten>(clReceiver_OnReceiving);
@@ -298,7 +298,7 @@ namespace RenviVex
 
             clConnection.OnException -= new EventHandler<ConnectionEventArgs>(ClConnection_OnException);
             clConnection.OnReceiving -= new EventHandler<DataStreamEventArgs>(clReceiver.Connection_OnReceiving_Data);
-            clConnection.OnReceiving -= new EventHandler<DataStreamEventArgs>(clGNSS.Connection_OnReceiving_NEMA);
+            clConnection.OnReceiving -= new EventHandler<DataStreamEventArgs>(clGNSS.Connection_OnReceiving_NMEA);
 
             clReceiver.OnTransmitting -= new EventHandler<DataStreamEventArgs>(clConnection.Send);
             clReceiver.OnReceiverDatenChange -= new EventHandler<Konfig.Konfig_Receiver_EventArgs.Receiver_Daten>(clReceiver_OnReceiving);
@@ -366,7 +366,7 @@ namespace RenviVex
         internal void Position_Setzen(Position _Pos, double APC)
         {
             clReceiver.Basis_Position_Setzen(Math.Round(_Pos.Latitude, 9), Math.Round(_Pos.Longitude, 9), Math.Round(_Pos.Altitude + APC, 3));
-            if (m_bExeption)
+            if (m_bException)
             {
                 Meldung_anzeigen(App.Translate("Meldung_VorgangFailed"), MsgTitle.Error);
                 StopSplash();
@@ -377,7 +377,7 @@ namespace RenviVex
                 Thread.Sleep(100);
                 clReceiver.Restart_Receiver();
                 Vorgang_Anzeigen(App.Translate("Vorgang_BasisReboot"), 30);
-                if (m_bExeption)
+                if (m_bException)
                 {
                     Meldung_anzeigen(App.Translate("Meldung_VorgangFailed"), MsgTitle.Error);
                     StopSplash();

@@ -46,10 +46,10 @@ namespace RenviVex
             m_clParentPage.m_clParentPage.Vorgang_Anzeigen(App.Translate("Vorgang_Ermittel"));
             MainWindow.StartSplash();
 
-            m_clParentPage.m_clParentPage.m_bExeption = false;
+            m_clParentPage.m_clParentPage.m_bException = false;
             m_clParentPage.m_clParentPage.clReceiver.Basis_Position_Ermittel();
 
-            if (m_clParentPage.m_clParentPage.m_bExeption)
+            if (m_clParentPage.m_clParentPage.m_bException)
             {
                 MainWindow.Meldung_anzeigen(App.Translate("Meldung_VorgangFailed"), OBMENOMessageBoxen.MsgTitle.Warning);
                 MainWindow.StopSplash();

@@ -10,15 +10,15 @@ namespace OBMENO_Sprache
     /// </summary>
     public class Land
     {
-        public Land(string _Code, eAldenorLanguage _Wieland)
+        public Land(string _Code, eAldenorLanguage _Sprache)
         {
             Code = _Code;
-            Wieland = _Wieland;
+            Sprache = _Sprache;
             Bild_64 = new Bitmap(64, 64);
         }
 
         public string Code { get; private set; }
-        public eAldenorLanguage Wieland { get; private set; }
+        public eAldenorLanguage Sprache { get; private set; }
         public Image Bild_64 { get; private set; }
     }
 

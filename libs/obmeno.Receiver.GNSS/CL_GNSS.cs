@@ -30,7 +30,7 @@ namespace obmeno.Receiver.GNSS.RegEx
 
         public P.GGA_Data GGA = P.CL_GNSS.nullGGA;
 
-        public void Connection_OnReceiving_NEMA(object sender, DataStreamEventArgs e)
+        public void Connection_OnReceiving_NMEA(object sender, DataStreamEventArgs e)
         {
             m_Puffer.Append(Encoding.ASCII.GetString(e.Data));
             string _Text = m_Puffer.ToString();

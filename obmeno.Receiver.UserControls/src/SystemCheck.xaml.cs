@@ -94,7 +94,7 @@ namespace obmeno.Receiver.UserControls
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            m_clConnection.OnReceiving += m_clGNSS.Connection_OnReceiving_NEMA;
+            m_clConnection.OnReceiving += m_clGNSS.Connection_OnReceiving_NMEA;
             m_clGNSS.OnChangeGGA += ClGNSS_OnChangeGGA;
             m_clGNSS.OnChangeGSV += ClGNSS_OnChangeGSV;
             m_clReceiver.OnReceiverDatenChange += Receiver_OnReceiverDatenChange;
@@ -102,7 +102,7 @@ namespace obmeno.Receiver.UserControls
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            m_clConnection.OnReceiving -= m_clGNSS.Connection_OnReceiving_NEMA;
+            m_clConnection.OnReceiving -= m_clGNSS.Connection_OnReceiving_NMEA;
             m_clGNSS.OnChangeGGA -= ClGNSS_OnChangeGGA;
             m_clGNSS.OnChangeGSV -= ClGNSS_OnChangeGSV;
             m_clReceiver.OnReceiverDatenChange -= Receiver_OnReceiverDatenChange;

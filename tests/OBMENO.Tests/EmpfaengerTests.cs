@@ -53,7 +53,7 @@ namespace OBMENO.Tests
             m_Receiver = new CL_Receiver(ePositionMode.Basis, eKorrekturdaten.Funkmodem);
             m_GNSS = new GNSS();
             m_Connection.OnReceiving += m_Receiver.Connection_OnReceiving_Data;
-            m_Connection.OnReceiving += m_GNSS.Connection_OnReceiving_NEMA;
+            m_Connection.OnReceiving += m_GNSS.Connection_OnReceiving_NMEA;
             m_Receiver.OnTransmitting += m_Connection.Send;
             Assert.That(m_Connection.OpenConnection(true, "127.0.0.1", _Port, 5000, 5000), Is.True);
         }
@@ -121,15 +121,15 @@ namespace OBMENO.Tests
             int _cs = 0;
             foreach (char c in _Satz.Substring(1, _Satz.Length - 2)) _cs ^= c;
             string _Gut = _Satz + _cs.ToString("X2") + "\r\n";
-            _g.Connection_OnReceiving_NEMA(null, new DataStreamEventArgs(Encoding.ASCII.GetBytes(_Gut.Substring(0, 20))));
+            _g.Connection_OnReceiving_NMEA(null, new DataStreamEventArgs(Encoding.ASCII.GetBytes(_Gut.Substring(0, 20))));
             Assert.That(_n, Is.EqualTo(0));
-            _g.Connection_OnReceiving_NEMA(null, new DataStreamEventArgs(Encoding.ASCII.GetBytes(_Gut.Substring(20))));
+            _g.Connection_OnReceiving_NMEA(null, new DataStreamEventArgs(Encoding.ASCII.GetBytes(_Gut.Substring(20))));
             Assert.That(_n, Is.EqualTo(1));
             Assert.That(_g.GGA.Latitude_Decimal, Is.EqualTo(-48.116666667).Within(1e-8));
             Assert.That(_g.GGA.Longitude_Decimal, Is.EqualTo(-11.575).Within(1e-8));
             Assert.That(_g.GGA.PositionType, Is.EqualTo(e_POSITION_TYPE.DGPS));
 
-            _g.Connection_OnReceiving_NEMA(null, new DataStreamEventArgs(Encoding.ASCII.GetBytes(_Satz + "00\r\n")));
+            _g.Connection_OnReceiving_NMEA(null, new DataStreamEventArgs(Encoding.ASCII.GetBytes(_Satz + "00\r\n")));
             Assert.That(_n, Is.EqualTo(1), "falsche Prüfsumme wird verworfen");
         }
     }

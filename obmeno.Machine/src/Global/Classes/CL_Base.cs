@@ -68,7 +68,7 @@ namespace obmeno.Global.Classes
             {
                 if (!Directory.Exists(System.IO.Path.GetDirectoryName(_FilePath))) System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(_FilePath));
                 Path = System.IO.Path.GetDirectoryName(_FilePath);
-                Cl_XmlSerDeser<CL_Base>.SerializeXmlFile(System.IO.Path.Combine(_FilePath), this);
+                Cl_XmlSerDeser<CL_Base>.SerializeXmlFile(_FilePath, this);
                 return true;
             }
             catch (Exception)
@@ -127,7 +127,7 @@ namespace obmeno.Global.Classes
                 {
                     string _TempDir = System.IO.Path.Combine(Directory.GetParent(DefaultPath).FullName, "ImportTemp");
                     if (Directory.Exists(_TempDir)) Directory.Delete(_TempDir, true);
-                    CL_ZipUtils.UnZipFiles(_ZIPPath, System.IO.Path.Combine(_TempDir), string.Empty, false);
+                    CL_ZipUtils.UnZipFiles(_ZIPPath, _TempDir, string.Empty, false);
                     foreach (string subDir in Directory.GetDirectories(_TempDir))
                     {
                         foreach (string file in Directory.GetFiles(subDir))
@@ -279,8 +279,7 @@ namespace obmeno.Global.Classes
 
         public Cl_Connection Clone()
         {
-            Cl_Connection _new = new Cl_Connection(ConnectionData.connMode, ConnectionData.ipAddress, ConnectionData.ipPort, ConnectionData.comPort, ConnectionData.baudrate, ConnectionData.corrDataService);
-            return _new;
+            return new Cl_Connection(ConnectionData.connMode, ConnectionData.ipAddress, ConnectionData.ipPort, ConnectionData.comPort, ConnectionData.baudrate, ConnectionData.corrDataService);
         }
     }
 
@@ -318,8 +317,7 @@ namespace obmeno.Global.Classes
 
         public Cl_Connection_Data Clone()
         {
-            Cl_Connection_Data _new = new Cl_Connection_Data(connMode, ipAddress, ipPort, comPort, baudrate, corrDataService);
-            return _new;
+            return new Cl_Connection_Data(connMode, ipAddress, ipPort, comPort, baudrate, corrDataService);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace obmeno.Global.Classes
         {
             get
             {
-                return @"C:\obmeno-pilot-data\" + "current" + @"\" + "Maschine" + @"\" + "Rover";
+                return @"C:\obmeno-pilot-data\current\Maschine\Rover";
 
 
             }
@@ -96,7 +96,7 @@ namespace obmeno.Global.Classes
             {
                 System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(_FilePath));
                 this.Path = System.IO.Path.GetDirectoryName(_FilePath);
-                Cl_XmlSerDeser<CL_Rover>.SerializeXmlFile(System.IO.Path.Combine(_FilePath), this);
+                Cl_XmlSerDeser<CL_Rover>.SerializeXmlFile(_FilePath, this);
                 return true;
             }
             catch (Exception)
@@ -162,7 +162,7 @@ namespace obmeno.Global.Classes
                     if (System.IO.Directory.Exists(_TempImportPath))
                         System.IO.Directory.Delete(_TempImportPath, true);
 
-                    CL_ZipUtils.UnZipFiles(_ZIPPath, System.IO.Path.Combine(_TempImportPath), String.Empty, false);
+                    CL_ZipUtils.UnZipFiles(_ZIPPath, _TempImportPath, String.Empty, false);
 
                     foreach (string _Folder in Directory.GetDirectories(_TempImportPath))
                     {
@@ -205,18 +205,18 @@ namespace obmeno.Global.Classes
                     return false;
 
 
-                string _TempImportPath = System.IO.Path.Combine(System.IO.Directory.GetParent(DefaultPath).FullName, "ExportTemp");
-                if (Directory.Exists(_TempImportPath))
-                    System.IO.Directory.Delete(_TempImportPath, true);
+                string _TempExportPath = System.IO.Path.Combine(System.IO.Directory.GetParent(DefaultPath).FullName, "ExportTemp");
+                if (Directory.Exists(_TempExportPath))
+                    System.IO.Directory.Delete(_TempExportPath, true);
 
                 CL_Rover _Export = this.Clone();
                 _Export.Name = _ExportName;
 
-                if (!_Export.Save(System.IO.Path.Combine(_TempImportPath, _ExportName, DefaultNameXML)))
+                if (!_Export.Save(System.IO.Path.Combine(_TempExportPath, _ExportName, DefaultNameXML)))
                     return false;
 
-                CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempImportPath, _ExportName), _ZipDatei, "");
-                System.IO.Directory.Delete(_TempImportPath, true);
+                CL_ZipUtils.ZipFiles(System.IO.Path.Combine(_TempExportPath, _ExportName), _ZipDatei, "");
+                System.IO.Directory.Delete(_TempExportPath, true);
 
                 return true;
             }

@@ -32,7 +32,7 @@ namespace obmeno.Machine.UserControls
         private CL_aldenorLanguageSettings m_clgtcLanguage = null;
         private Translation m_clTranslation = Translation.Instance;
         private bool m_bUpdate = false;
-        internal CultureInfo clutInfo = CultureInfo.InvariantCulture;
+        internal CultureInfo cultInfo = CultureInfo.InvariantCulture;
         internal NumberStyles NumForm = NumberStyles.Any;
         #endregion privateVariables
 
@@ -164,7 +164,7 @@ namespace obmeno.Machine.UserControls
         /// <summary>
         /// Aktuelle Basis holen
         /// </summary>
-        public Global.Classes.CL_Base Get_CL_Rover
+        public Global.Classes.CL_Base Get_CL_Base
         {
             get
             {
@@ -276,12 +276,12 @@ namespace obmeno.Machine.UserControls
         private double Eingabe_Num(double _Value)
         {
             System.Windows.Forms.TextBox NameVorgabe = new System.Windows.Forms.TextBox();
-            NameVorgabe.Text = String.Format(clutInfo, "{0:F3}", _Value);
+            NameVorgabe.Text = String.Format(cultInfo, "{0:F3}", _Value);
             using (TastaturNum numTastatur = new TastaturNum(NameVorgabe))
             {
                 numTastatur.ShowDialog();
                 double _Neu;
-                if (numTastatur.DialogResult == System.Windows.Forms.DialogResult.OK && Double.TryParse( NameVorgabe.Text, NumForm, clutInfo, out _Neu))
+                if (numTastatur.DialogResult == System.Windows.Forms.DialogResult.OK && Double.TryParse( NameVorgabe.Text, NumForm, cultInfo, out _Neu))
                     _Value = _Neu;
             }
 
@@ -344,7 +344,7 @@ namespace obmeno.Machine.UserControls
         /// <returns>formatierter Text</returns>
         private string Set_APC(double _Value)
         {
-            return String.Format(clutInfo, "{0:f3} m", _Value);
+            return String.Format(cultInfo, "{0:f3} m", _Value);
         }
 
 		/// <summary>
@@ -352,14 +352,14 @@ namespace obmeno.Machine.UserControls
 		/// </summary>
 		private void Translate()
 		{
-			lbl_Name.Content = (object)m_clgtcLanguage.Translate("ID_Name", lbl_Name.Content.ToString());
-			lbl_APC.Content = (object)m_clgtcLanguage.Translate("ID_APC", lbl_APC.Content.ToString());
-			lbl_Verbindung.Content = (object)m_clgtcLanguage.Translate("ID_Verbindung", lbl_Verbindung.Content.ToString());
-			lbl_ComPort.Content = (object)m_clgtcLanguage.Translate("ID_COM-Port", lbl_ComPort.Content.ToString());
-			lbl_Baudrate.Content = (object)m_clgtcLanguage.Translate("ID_Baudrate", lbl_Baudrate.Content.ToString());
-			lbl_IPAdresse.Content = (object)m_clgtcLanguage.Translate("ID_IpAddr", lbl_IPAdresse.Content.ToString());
-			lbl_IPPort.Content = (object)m_clgtcLanguage.Translate("ID_IpPort", lbl_IPPort.Content.ToString());
-			lbl_Korrekturdaten.Content = (object)m_clgtcLanguage.Translate("ID_KorrDaten", lbl_Korrekturdaten.Content.ToString());
+			lbl_Name.Content = m_clgtcLanguage.Translate("ID_Name", lbl_Name.Content.ToString());
+			lbl_APC.Content = m_clgtcLanguage.Translate("ID_APC", lbl_APC.Content.ToString());
+			lbl_Verbindung.Content = m_clgtcLanguage.Translate("ID_Verbindung", lbl_Verbindung.Content.ToString());
+			lbl_ComPort.Content = m_clgtcLanguage.Translate("ID_COM-Port", lbl_ComPort.Content.ToString());
+			lbl_Baudrate.Content = m_clgtcLanguage.Translate("ID_Baudrate", lbl_Baudrate.Content.ToString());
+			lbl_IPAdresse.Content = m_clgtcLanguage.Translate("ID_IpAddr", lbl_IPAdresse.Content.ToString());
+			lbl_IPPort.Content = m_clgtcLanguage.Translate("ID_IpPort", lbl_IPPort.Content.ToString());
+			lbl_Korrekturdaten.Content = m_clgtcLanguage.Translate("ID_KorrDaten", lbl_Korrekturdaten.Content.ToString());
 		}
 		#endregion UC_Translates
 	}

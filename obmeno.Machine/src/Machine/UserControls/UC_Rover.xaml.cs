@@ -24,7 +24,7 @@ namespace obmeno.Machine.UserControls
         CL_Rover m_clRover = CL_Rover.Instance;
         CL_aldenorLanguageSettings m_clgtcLanguage = null;
         Translation m_clTranslation = Translation.Instance;
-        internal CultureInfo clutInfo = System.Globalization.CultureInfo.InvariantCulture;
+        internal CultureInfo cultInfo = System.Globalization.CultureInfo.InvariantCulture;
         internal NumberStyles NumForm = NumberStyles.Any;
         bool m_bUpdate = false;
 
@@ -211,7 +211,7 @@ namespace obmeno.Machine.UserControls
         private void cbo_Korrekturdaten_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
 
-            bool bState = (((sender as ComboBox).SelectedItem as ComboBoxItem).Tag.ToString() == "false" ? false : true);
+            bool bState = ((sender as ComboBox).SelectedItem as ComboBoxItem).Tag.ToString() != "false";
             
             
             KorrekutdatendienstEinrichten.Height = bState ? new GridLength(60) : new GridLength(0);
@@ -231,7 +231,7 @@ namespace obmeno.Machine.UserControls
             string ipPort = Eingabe_IP_AdressPort(m_clRover.Connection.ConnectionData.ipPort.ToString(), false);
             int nPort;
             if(ipPort == m_clRover.Connection.ConnectionData.ipPort.ToString() || !int.TryParse(ipPort, out nPort)) return;
-            txt_IPPort.Content = ipPort.ToString();
+            txt_IPPort.Content = ipPort;
             m_clRover.Connection = new Cl_Connection(m_clRover.Connection.ConnectionData.connMode, m_clRover.Connection.ConnectionData.ipAddress, nPort,
                                            m_clRover.Connection.ConnectionData.comPort, m_clRover.Connection.ConnectionData.baudrate, m_clRover.Connection.ConnectionData.corrDataService);
         }
@@ -245,12 +245,12 @@ namespace obmeno.Machine.UserControls
         private double Eingabe_Num(double _Value)
         {
             System.Windows.Forms.TextBox _Field = new System.Windows.Forms.TextBox();
-            _Field.Text = string.Format(clutInfo, "{0:F3}", _Value);
+            _Field.Text = string.Format(cultInfo, "{0:F3}", _Value);
             using (TastaturNum Tast = new TastaturNum(_Field))
             {
                 Tast.ShowDialog();
                 double _Neu;
-                if (Tast.DialogResult == System.Windows.Forms.DialogResult.OK && double.TryParse(_Field.Text, NumForm, clutInfo, out _Neu))
+                if (Tast.DialogResult == System.Windows.Forms.DialogResult.OK && double.TryParse(_Field.Text, NumForm, cultInfo, out _Neu))
                     _Value = _Neu;
             }
             return _Value;
@@ -294,7 +294,7 @@ namespace obmeno.Machine.UserControls
 
         private string Set_APC(double _Value)
         {
-            return string.Format(clutInfo, "{0:f3} m", _Value);
+            return string.Format(cultInfo, "{0:f3} m", _Value);
         }
         #endregion Math
         #region Aktion
@@ -307,18 +307,18 @@ namespace obmeno.Machine.UserControls
         #region Translate
         private void Translate()
         {
-            lbl_Name.Content = (string)m_clgtcLanguage.Translate("ID_Name", "ID_Name");
-            lbl_APC.Content = (string)m_clgtcLanguage.Translate("ID_APC", "ID_APC");
-            lbl_Verbindung.Content =(string)m_clgtcLanguage.Translate("ID_Verbindung", "ID_Verbindung");
-            lbl_ComPort.Content =(string)m_clgtcLanguage.Translate("ID_COM-Port", "ID_COM-Port");
-            lbl_Baudrate.Content = (string)m_clgtcLanguage.Translate("ID_Baudrate", "ID_Baudrate");
-            lbl_IPAdresse.Content = (string)m_clgtcLanguage.Translate("ID_IpAddr", "ID_IpAddr");
-            lbl_IPPort.Content = (string)m_clgtcLanguage.Translate("ID_IpPort", "ID_IpPort");
-            lbl_Korrekturdaten.Content = (string)m_clgtcLanguage.Translate("ID_KorrDaten", "ID_KorrDaten");
-            btn_SetKorrekturdaten.Content = (string)m_clgtcLanguage.Translate("ID_KorrDatenConfig", "ID_KorrDatenConfig");
+            lbl_Name.Content = m_clgtcLanguage.Translate("ID_Name", "ID_Name");
+            lbl_APC.Content = m_clgtcLanguage.Translate("ID_APC", "ID_APC");
+            lbl_Verbindung.Content = m_clgtcLanguage.Translate("ID_Verbindung", "ID_Verbindung");
+            lbl_ComPort.Content = m_clgtcLanguage.Translate("ID_COM-Port", "ID_COM-Port");
+            lbl_Baudrate.Content = m_clgtcLanguage.Translate("ID_Baudrate", "ID_Baudrate");
+            lbl_IPAdresse.Content = m_clgtcLanguage.Translate("ID_IpAddr", "ID_IpAddr");
+            lbl_IPPort.Content = m_clgtcLanguage.Translate("ID_IpPort", "ID_IpPort");
+            lbl_Korrekturdaten.Content = m_clgtcLanguage.Translate("ID_KorrDaten", "ID_KorrDaten");
+            btn_SetKorrekturdaten.Content = m_clgtcLanguage.Translate("ID_KorrDatenConfig", "ID_KorrDatenConfig");
 
-            CBI_Basis.Content = (string)m_clgtcLanguage.Translate("ID_UC_Rover_CBI_Basis", "ID_UC_Rover_CBI_Basis");
-            CBI_Toughpad.Content = (string)m_clgtcLanguage.Translate("ID_UC_Rover_CBI_Toughpad", "ID_UC_Rover_CBI_Toughpad");
+            CBI_Basis.Content = m_clgtcLanguage.Translate("ID_UC_Rover_CBI_Basis", "ID_UC_Rover_CBI_Basis");
+            CBI_Toughpad.Content = m_clgtcLanguage.Translate("ID_UC_Rover_CBI_Toughpad", "ID_UC_Rover_CBI_Toughpad");
         }
 
         #endregion Translate

@@ -62,14 +62,14 @@ namespace obmeno.Machine.UserControls
 
         #region constructor
 
-        public UC_Selection(List<eMaschineTyp> _csPath, string _csSelectedItem, eAldenorLanguage _eLanguage)
+        public UC_Selection(List<eMaschineTyp> _liMaschineTyp, string _csSelectedItem, eAldenorLanguage _eLanguage)
         {
             InitializeComponent();
 
             m_clgtcLanguage = m_clTranslation.Init("Machine", obmeno.Machine.Properties.Resources.gtcOBMENO_Resources_Machine, _eLanguage);
             Translate();
 
-            m_eMaschineType     = _csPath;
+            m_eMaschineType     = _liMaschineTyp;
             m_csSelectedItem    = _csSelectedItem;
         } // UC_Selection
         #endregion
@@ -87,9 +87,9 @@ namespace obmeno.Machine.UserControls
             Update_List(m_eMaschineType, m_csSelectedItem);
         } // Update_List
 
-        public void Update_List(List<eMaschineTyp> _LieMaschineTyp, string _csSelectedItem)
+        public void Update_List(List<eMaschineTyp> _liMaschineTyp, string _csSelectedItem)
         {
-            m_eMaschineType     = _LieMaschineTyp;
+            m_eMaschineType     = _liMaschineTyp;
             m_csSelectedItem    = _csSelectedItem;
 
             listBox_Selection.Items.Clear();
@@ -328,8 +328,7 @@ namespace obmeno.Machine.UserControls
             get 
             {
                 ListBoxItem item    = listBox_Selection.SelectedItem as ListBoxItem;
-                string csSelection  = item.Content.ToString();
-                return csSelection;
+                return item.Content.ToString();
             }
         } // Get_SelectedItem
         #endregion
