@@ -24,7 +24,7 @@ namespace RenviVex
         internal MainWindow m_clParentPage = null;
 
 		# region Variablen
-    	internal enum eSource : int
+    	internal enum eSource
         {
             AuswahlRover = 0,
             Rover = 1,
@@ -115,10 +115,10 @@ namespace RenviVex
                     switch (m_clRover.Connection.ConnectionData.connMode)
                     {
                         case Cl_Connection.ConnectionMode.ConnTcp:
-                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.TCP, m_clRover.Connection.ConnectionData.ipAddress.ToString());
+                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.TCP, m_clRover.Connection.ConnectionData.ipAddress);
                             break;
                         case Cl_Connection.ConnectionMode.ConnSerial:
-                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.UDP, m_clRover.Connection.ConnectionData.comPort.ToString());
+                            OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code, OBMENO_Korrekturdaten.Kommunikation.Verbindungsart.UDP, m_clRover.Connection.ConnectionData.comPort);
                             break;
                         default:
                             OBMENO_Korrekturdaten.NTRIP.Parameter("OBMENO-Geo", new System.Drawing.Point(0, 0), m_clParentPage.m_Sprache.aktuellesLand.Code);
@@ -294,11 +294,9 @@ namespace RenviVex
                     Set_BTN_Weiter(App.Translate("ID_MessenStarten"), false);
                     btn_Cancel.IsEnabled = true;
                     
-                    m_clParentPage.clReceiver = null;
                     m_clParentPage.clReceiver = new CL_Receiver(ePositionMode.Rover, m_clRover.Connection.ConnectionData.corrDataService ? eKorrekturdaten.ROVER_MESSUNG : eKorrekturdaten.NoKorrektur);
                     Verbindung_Verbinden(m_clRover.Connection.ConnectionData);
 
-                    m_ucSystem = null;
                     m_ucSystem = new SystemCheck(m_clParentPage.clConnection, m_clParentPage.clReceiver, 
                                                     m_clParentPage.clReceiverData, m_clRover.Connection.ConnectionData.corrDataService, m_eLanguage, ePositionMode.Rover);
                     m_ucSystem.DoAktion += new System.EventHandler<obmeno.Receiver.UserControls.Aktion>(M_ucSystem_DoAktion);
@@ -353,12 +351,10 @@ namespace RenviVex
                     Set_BTN_Weiter(App.Translate("ID_PosSetzen"), true);
                     btn_Cancel.IsEnabled = true;
                     
-                    m_clParentPage.clReceiver = null;
                     m_clParentPage.clReceiver = new CL_Receiver(ePositionMode.BaseCast, eKorrekturdaten.GGA_GPGGA);
                     
                     Verbindung_Verbinden(m_clBase.Connection.ConnectionData);
 
-                    m_ucSystem = null;
                     m_ucSystem = new SystemCheck(m_clParentPage.clConnection, m_clParentPage.clReceiver,
                                                     m_clParentPage.clReceiverData, m_clBase.Connection.ConnectionData.corrDataService, m_eLanguage, ePositionMode.BaseCast);
                     m_ucSystem.DoAktion += new System.EventHandler<obmeno.Receiver.UserControls.Aktion>(M_ucSystem_DoAktion);
@@ -474,9 +470,7 @@ namespace RenviVex
 
         private void ListBox_Messzeit_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBoxItem clTemp = new ComboBoxItem();
-
-            clTemp = (sender as ComboBox).SelectedItem as ComboBoxItem;
+            ComboBoxItem clTemp = (sender as ComboBox).SelectedItem as ComboBoxItem;
             if (clTemp != null)
             {
                 m_nMesszeit = System.Convert.ToInt32(clTemp.Tag);

@@ -254,7 +254,7 @@ namespace RenviVex
                 return true;
 
             Vorgang_Anzeigen(App.Translate("Vorgang_VerbindungOpen"));
-            if (clConnection.OpenConnection((_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp) ? true : false,
+            if (clConnection.OpenConnection(_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp,
                                         (_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp) ? _clData.ipAddress : _clData.comPort,
                                         (_clData.connMode == Cl_Connection.ConnectionMode.ConnTcp) ? _clData.ipPort : _clData.baudrate,
                                         5000, 5000))
@@ -405,13 +405,13 @@ namespace RenviVex
         internal static string Tastatur_Alpha(string IniText)
         {
             System.Windows.Forms.TextBox _Text = new System.Windows.Forms.TextBox();
-            _Text.Text = String.Format(cultInfo, "{0}", IniText);
+            _Text.Text = IniText;
             using (TastaturAlpha TA = new TastaturAlpha(_Text))
             {
                 TA.ShowDialog();
                 if (TA.DialogResult == System.Windows.Forms.DialogResult.OK)
                 {
-                    return String.Format(cultInfo, "{0}", _Text.Text);
+                    return _Text.Text;
                 }
                 else
                 {
@@ -505,7 +505,7 @@ namespace RenviVex
                         FoundProzess = false;
                 }
 
-                if (FoundProzess == true)
+                if (FoundProzess)
                 {
                     System.Diagnostics.Process.Start(@"C:\Program Files (x86)\OBMENO\OBMENO-Basis\SplashScreenServer.exe");
                     System.Threading.Thread.Sleep(500);

@@ -145,9 +145,9 @@ namespace RenviVex
             }
             else
             {
-                lbl_akt_X_Value.Text = string.Format(MainWindow.cultInfo, "n. Def");
-                lbl_akt_Y_Value.Text = string.Format(MainWindow.cultInfo, "n. Def");
-                lbl_akt_Z_Value.Text = string.Format(MainWindow.cultInfo, "n. Def");
+                lbl_akt_X_Value.Text = "n. Def";
+                lbl_akt_Y_Value.Text = "n. Def";
+                lbl_akt_Z_Value.Text = "n. Def";
             }
 
             this.m_ucNormalSetzten.Timer_Update(this.m_clParentPage.m_clGGA);

@@ -179,7 +179,7 @@ namespace RenviVex
             {
                 Position _p = (Position)SelectedItem.Tag;
 
-                lbl_PosBekannt_Name_Value.Text = string.Format(MainWindow.cultInfo, "{0}", _p.Name);
+                lbl_PosBekannt_Name_Value.Text = _p.Name;
                 lbl_PosBekannt_X_Value.Content = string.Format(MainWindow.cultInfo, "{0}", _p.Latitude);
                 lbl_PosBekannt_Y_Value.Content = string.Format(MainWindow.cultInfo, "{0}", _p.Longitude);
                 lbl_PosBekannt_Z_Value.Content = string.Format(MainWindow.cultInfo, "{0}", _p.Altitude);
@@ -190,10 +190,10 @@ namespace RenviVex
             }
             else
             {
-                lbl_PosBekannt_Name_Value.Text = string.Format(MainWindow.cultInfo, "{0}", "n. Def");
-                lbl_PosBekannt_X_Value.Content = string.Format(MainWindow.cultInfo, "{0}", "n. Def");
-                lbl_PosBekannt_Y_Value.Content = string.Format(MainWindow.cultInfo, "{0}", "n. Def");
-                lbl_PosBekannt_Z_Value.Content = string.Format(MainWindow.cultInfo, "{0}", "n. Def");
+                lbl_PosBekannt_Name_Value.Text = "n. Def";
+                lbl_PosBekannt_X_Value.Content = "n. Def";
+                lbl_PosBekannt_Y_Value.Content = "n. Def";
+                lbl_PosBekannt_Z_Value.Content = "n. Def";
             }
         }
 
@@ -212,7 +212,7 @@ namespace RenviVex
 
         private void btn_PosManuellSetzen_Click(object sender, RoutedEventArgs e)
         {
-            String strPosName = txt_PosManuel_Name.Content.ToString() + "";
+            String strPosName = txt_PosManuel_Name.Content.ToString();
             if (m_clParentPage.m_clParentPage.Check_Positionen(strPosName))
             {
                 m_clParentPage.m_clParentPage.Vorgang_Anzeigen(App.Translate("Vorgang_Setzen"));
@@ -247,13 +247,7 @@ namespace RenviVex
 
         private void txt_PosManuel_X_Click(object sender, RoutedEventArgs e)
         {
-            Position pTemp = new Position();
-            pTemp.Name = ManuellePos.Name;
-            pTemp.Longitude = ManuellePos.Longitude;
-            pTemp.Latitude = ManuellePos.Latitude;
-            pTemp.Altitude = ManuellePos.Altitude;
-
-            ManuellePos.Latitude = Math.Round(MainWindow.Tastatur_Koordinaten(pTemp.Latitude), 9);
+            ManuellePos.Latitude = Math.Round(MainWindow.Tastatur_Koordinaten(ManuellePos.Latitude), 9);
             txt_PosManuel_X.Content = string.Format(MainWindow.cultInfo, "{0}", ManuellePos.Latitude);
 
             Check_PosManuel();
@@ -261,13 +255,7 @@ namespace RenviVex
 
         private void txt_PosManuel_Y_Click(object sender, RoutedEventArgs e)
         {
-            Position pTemp = new Position();
-            pTemp.Name = ManuellePos.Name;
-            pTemp.Longitude = ManuellePos.Longitude;
-            pTemp.Latitude = ManuellePos.Latitude;
-            pTemp.Altitude = ManuellePos.Altitude;
-
-            ManuellePos.Longitude = Math.Round(MainWindow.Tastatur_Koordinaten(pTemp.Longitude), 9);
+            ManuellePos.Longitude = Math.Round(MainWindow.Tastatur_Koordinaten(ManuellePos.Longitude), 9);
             txt_PosManuel_Y.Content = string.Format(MainWindow.cultInfo, "{0}", ManuellePos.Longitude);
 
             Check_PosManuel();
@@ -275,13 +263,7 @@ namespace RenviVex
 
         private void txt_PosManuel_Z_Click(object sender, RoutedEventArgs e)
         {
-            Position pTemp = new Position();
-            pTemp.Name = ManuellePos.Name;
-            pTemp.Longitude = ManuellePos.Longitude;
-            pTemp.Latitude = ManuellePos.Latitude;
-            pTemp.Altitude = ManuellePos.Altitude;
-
-            ManuellePos.Altitude = Math.Round(MainWindow.Tastatur_Koordinaten(pTemp.Altitude), 3);
+            ManuellePos.Altitude = Math.Round(MainWindow.Tastatur_Koordinaten(ManuellePos.Altitude), 3);
             txt_PosManuel_Z.Content = string.Format(MainWindow.cultInfo, "{0}", ManuellePos.Altitude);
 
             Check_PosManuel();
@@ -418,27 +400,27 @@ namespace RenviVex
                 double X = Math.Round(m_clGGA.Latitude_Decimal, 9);
                 double Y = Math.Round(m_clGGA.Longitude_Decimal, 9);
 
-                String strPosMatch = string.Format(MainWindow.cultInfo, "n. def.");
+                String strPosMatch = "n. def.";
                 foreach (ListBoxItem item in lb_Positionen.Items)
                 {
                     Position _p = (Position)item.Tag;
                     if (_p.Altitude == Math.Round(Z, 9) && _p.Latitude == Math.Round(X, 9) && _p.Longitude == Math.Round(Y, 9))
                     {
                         if (strPosMatch.Contains("n. def."))
-                            strPosMatch = string.Format(MainWindow.cultInfo, "{0}", _p.Name);
+                            strPosMatch = _p.Name;
                         else
                             strPosMatch = strPosMatch + " & " + _p.Name;
                     }
                 }
 
-                m_clParentPage.lbl_akt_Name_Value.Text = string.Format(MainWindow.cultInfo, "{0}", strPosMatch);
-                lbl_PosErmitteln_Name_Value.Content = string.Format(MainWindow.cultInfo, "{0}", strPosMatch);
+                m_clParentPage.lbl_akt_Name_Value.Text = strPosMatch;
+                lbl_PosErmitteln_Name_Value.Content = strPosMatch;
             }
             else
             {
-                lbl_PosErmitteln_X_Value.Content = string.Format(MainWindow.cultInfo, "n. Def");
-                lbl_PosErmitteln_Y_Value.Content = string.Format(MainWindow.cultInfo, "n. Def");
-                lbl_PosErmitteln_Z_Value.Content = string.Format(MainWindow.cultInfo, "n. Def");
+                lbl_PosErmitteln_X_Value.Content = "n. Def";
+                lbl_PosErmitteln_Y_Value.Content = "n. Def";
+                lbl_PosErmitteln_Z_Value.Content = "n. Def";
             }
 
             Check_PosAktuell();
@@ -448,10 +430,10 @@ namespace RenviVex
 
         internal void nDefAllValues()
         {
-            lbl_PosErmitteln_Name_Value.Content = string.Format("n. Def");
-            lbl_PosErmitteln_X_Value.Content = string.Format("n. Def");
-            lbl_PosErmitteln_Y_Value.Content = string.Format("n. Def");
-            lbl_PosErmitteln_Z_Value.Content = string.Format("n. Def");
+            lbl_PosErmitteln_Name_Value.Content = "n. Def";
+            lbl_PosErmitteln_X_Value.Content = "n. Def";
+            lbl_PosErmitteln_Y_Value.Content = "n. Def";
+            lbl_PosErmitteln_Z_Value.Content = "n. Def";
         }
 
         private void Translate()
