@@ -127,10 +127,8 @@ namespace GarmeNia
         /// </summary>
         private void StyleLaden()
         {
-            ResourceDictionary item;
             Uri source = new Uri("pack://application:,,,/OBMENO-WPF;component/Resources/Template_OBMENO-Pilot-PAD.xaml", UriKind.RelativeOrAbsolute);
-            item = new ResourceDictionary() { Source = source };
-            Resources.MergedDictionaries.Add(item);
+            Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = source });
         }
 
         private void SpracheUmstellen()
@@ -348,7 +346,7 @@ namespace GarmeNia
         /// </summary>
         private void BTN_OK_Click(object sender, RoutedEventArgs e)
         {
-            base.DialogResult = true;
+            DialogResult = true;
             Close();
         }
 

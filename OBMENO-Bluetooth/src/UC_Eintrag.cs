@@ -64,7 +64,7 @@ namespace GarmeNia
             string text = "pack://application:,,,/OBMENO-Bluetooth;component/Images/";
             // This class test runs before any name rule, so a device of this class is never
             // counted as OBMENO, whatever its name.
-            if (einGeraet.ClassOfDevice.MajorDevice == (DeviceClass)512)
+            if (einGeraet.ClassOfDevice.MajorDevice == DeviceClass.Phone)
             {
                 IMG_Geraet.Source = new ImageSourceConverter().ConvertFromString(text + "Telefon.png") as ImageSource;
                 OBMENO = false;
@@ -94,7 +94,7 @@ namespace GarmeNia
                 // are case-sensitive.
                 IMG_Geraet.Source = new ImageSourceConverter().ConvertFromString(text + "Basis.png") as ImageSource;
             }
-            else if (einGeraet.ClassOfDevice.MajorDevice == (DeviceClass)256)
+            else if (einGeraet.ClassOfDevice.MajorDevice == DeviceClass.Computer)
             {
                 // This class test runs only after every name rule failed, so a device of this
                 // class whose name matches a rule keeps that rule's icon and stays OBMENO.
@@ -120,8 +120,8 @@ namespace GarmeNia
 
             // MainWindow casts Tag back to BluetoothDeviceInfo to select the row, pair the device
             // and compare rows by address.
-            base.Tag = einGeraet;
-            base.MouseLeftButtonDown += Alle_MouseLeftButtonDown;
+            Tag = einGeraet;
+            MouseLeftButtonDown += Alle_MouseLeftButtonDown;
             // The caller flags the last used device, and its row starts highlighted.
             if (Letztes)
             {
