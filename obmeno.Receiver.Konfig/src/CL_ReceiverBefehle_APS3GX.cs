@@ -74,7 +74,7 @@ namespace obmeno.Receiver.Konfig
                 liToSend.Add(tb);
             }
 
-            // Da der Telegrammnaalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
+            // Da der Telegrammanalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
             foreach (ToSendBefehl tb in SaveKonfig(clReceiverData))
             {
                 liToSend.Add(tb);
@@ -158,7 +158,7 @@ namespace obmeno.Receiver.Konfig
             }
 
 
-            // Da der Telegrammnaalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
+            // Da der Telegrammanalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
             foreach (ToSendBefehl tb in SaveKonfig(clReceiverData))
             {
                 liToSend.Add(tb);
@@ -247,7 +247,7 @@ namespace obmeno.Receiver.Konfig
                 liToSend.Add(tb);
             }
 
-            // Da der Telegrammnaalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
+            // Da der Telegrammanalyzer restarted, benötigen wir seine Einstellung erst ganz am Schluss
             foreach (ToSendBefehl tb in SaveKonfig(clReceiverData))
             {
                 liToSend.Add(tb);

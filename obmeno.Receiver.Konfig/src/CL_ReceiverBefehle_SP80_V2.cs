@@ -4,10 +4,10 @@ using Basis_Datenstrukturen;
 
 namespace obmeno.Receiver.Konfig
 {
-    //Befehlsliste für alle Eletronisch Steuerbaren Funktionen
+    //Befehlsliste für alle elektronisch steuerbaren Funktionen
     static class CL_ReceiverBefehle_SP80_V2
     {
-        //Alle Daten die vom Receiver geholt wwerden sollen
+        //Alle Daten die vom Receiver geholt werden sollen
         public static List<ToSendBefehl>  Receiver_All()
         {
             List<ToSendBefehl> _Send_List = new List<ToSendBefehl>();
@@ -27,7 +27,7 @@ namespace obmeno.Receiver.Konfig
             return _Send_List;
         }
 
-        //Nur Daten die vom Receiver geholt wwerden sollen
+        //Nur Daten die vom Receiver geholt werden sollen
         public static List<ToSendBefehl> Receiver_Typ()
         {
             List<ToSendBefehl> _Send_List = new List<ToSendBefehl>();

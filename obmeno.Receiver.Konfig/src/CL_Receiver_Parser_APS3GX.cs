@@ -200,9 +200,9 @@ namespace obmeno.Receiver.Konfig
             switch (_arr[3])
             {
 
-                // Dafür entscheid ich mich. Ob auto aktiviert odr deaktiviert spielt keine 
-                // Rolle, Daisychain verbindet Funkmodem Anschluss und die akitve rotation
-                // Strng wird man schn erkennen
+                // Dafür entscheid ich mich. Ob auto aktiviert oder deaktiviert spielt keine 
+                // Rolle, Daisychain verbindet Funkmodem Anschluss und die aktive Rotation
+                // String wird man schon erkennen
                 case " auto":
                 case " RTCMv2":
                 case " RTCMv3":
